@@ -1,0 +1,11 @@
+namespace OBTAVEL.Linker
+{
+    /// <summary>
+    /// Hidden from the Add Component menu. Its only addition to the base is lm.
+    /// </summary>
+    [UnityEngine.AddComponentMenu("")]
+    public class DialoguePanel : OBTAVEL.DialoguePanel
+    {
+        public LinkerWarning lm;
+    }
+}

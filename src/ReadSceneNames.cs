@@ -1,0 +1,16 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public static class ReadSceneNames
+{
+	/// <summary>
+	/// Always returns an empty list.
+	/// </summary>
+	public static List<string> ReadNames()
+	{
+
+		List<string> temp = new List<string>();
+		return temp;
+	}
+	
+}
