@@ -197,8 +197,8 @@ public class EnCircleController : MonoBehaviour {
         // Wraps around at both ends; needs at least two points.
         if (index == allPoints.Count - 1)
         {
-            neighbourPoints.Add(allPoints[0]);
             neighbourPoints.Add(allPoints[index - 1]);
+            neighbourPoints.Add(allPoints[0]);
         }
         else if (index == 0)
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// Tracing level controller. It shows one random prefab at a time and wins after the profile's

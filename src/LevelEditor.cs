@@ -516,11 +516,9 @@ public class LevelButton : MonoBehaviour
 
     public Sprite GetPlanetSprite()
     {
-        // Takes the first SpriteRenderer among the children, which is not always the one named
-        // "image".
         foreach (Transform child in transform)
             if (child.name == "image")
-                return GetComponentInChildren<SpriteRenderer>().sprite;
+                return child.GetComponent<SpriteRenderer>().sprite;
 
         return null;
     }

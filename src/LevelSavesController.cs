@@ -66,7 +66,6 @@ public class LevelSavesController : MonoBehaviour {
     /// </summary>
     private void CreateSaveList()
     {
-        // Rebuilt on every save, but ExistingLevels is only ever appended to.
         sav.levelList = new List<LevelSave>();
 
         for (int i = 0; i < ExistingLevels.Count; i++)
@@ -113,8 +112,6 @@ public class LevelSavesController : MonoBehaviour {
     /// <param name="levelsParent">объект с уровнями</param>
     public void SaveLevels(Transform levelsParent)
     {
-        // Each call adds the children again to ExistingLevels, so saving twice writes every level
-        // twice.
         CreateLevelList(levelsParent);
 
         CreateSaveList();
@@ -122,8 +119,54 @@ public class LevelSavesController : MonoBehaviour {
         SaveToFile();
     }
 
+    /// <summary>
+    /// Reads the level file back into the child buttons, in the order of the scene children.
+    /// </summary>
     public void LoadSaves(Transform levelsParent)
     {
+        sav = JsonMapper.ToObject<Saves>(File.ReadAllText(SavesPath));
+
+        int i = 0;
+        foreach (Transform butt in levelsParent)
+        {
+            LevelButton level = butt.GetComponent<LevelButton>();
+            LevelSave save = sav.levelList[i++];
+
+            level.width = save.width;
+            level.height = save.height;
+            level.tubesCount = save.tubesCount;
+            level.encircleCount = save.encircleCount;
+            level.startOrient = (Tube.Positions)save.startOrient;
+            level.finishOrient = (Tube.Positions)save.finishOrient;
+            level.planetColor = ParseColor(save.planetColor);
+            level.planetSkyColor = ParseColor(save.planetSkyColor);
+            level.gameType = (LevelButton.GameTypes)save.gameType;
+            level.puzzleTypesArray = save.puzzleTypesArray.ConvertAll(t => (LevelButton.PuzzleTypes)t).ToArray();
+            level.tubeType = (LevelButton.TubeTypes)save.tubeType;
+            level.associationsType = (LevelButton.AssociationTypes)save.associationsType;
+            level.gameGraphics = save.gameGraphics;
+            level.planetType = (LevelButton.PlanetType)save.planetType;
+            level.puzzleCount = save.puzzleCount;
+            level._slots = save._slots.ToArray();
+        }
+    }
+
+    /// <summary>
+    /// The level file lies beside the project's Assets folder, which Application.dataPath names.
+    /// </summary>
+    public static string SavesPath
+    {
+        get { return Path.GetFullPath(Path.Combine(Application.dataPath, "..", "JsonData.txt")); }
+    }
+
+    /// <summary>
+    /// Reads Color.ToString's text, for example "RGBA(1.000, 1.000, 1.000, 1.000)".
+    /// </summary>
+    private static Color ParseColor(string text)
+    {
+        string[] parts = text.Substring(5, text.Length - 6).Split(',');
+        float[] rgba = System.Array.ConvertAll(parts, p => float.Parse(p, System.Globalization.CultureInfo.InvariantCulture));
+        return new Color(rgba[0], rgba[1], rgba[2], rgba[3]);
     }
 
     /// <summary>
@@ -133,7 +176,7 @@ public class LevelSavesController : MonoBehaviour {
     {
         string json = JsonMapper.ToJson(sav);
 
-        System.IO.File.WriteAllText("D://Job/UnityProjects/HippoSpaceHero/JsonData.txt", json);
+        System.IO.File.WriteAllText(SavesPath, json);
 
         Debug.Log("Successfully saved");
     }
@@ -144,6 +187,7 @@ public class LevelSavesController : MonoBehaviour {
     /// <param name="tr">объект с уровнями</param>
     private void CreateLevelList (Transform tr)
     {
+        ExistingLevels = new List<LevelButton>();
         foreach (Transform butt in tr)
             ExistingLevels.Add(butt.GetComponent<LevelButton>());
     }

@@ -43,7 +43,7 @@ namespace OBTAVEL
         }
 
         [Obsolete("Better use SceneManager.activeSceneChanged event instead")]
-        private static void SceneLoadedReady(Scene last, Scene next)
+        private static void SceneLoadedReady(UnityEngine.SceneManagement.Scene last, UnityEngine.SceneManagement.Scene next)
         {
             // A scene name that is not in the enum arrives as Scenes.None.
             if (onSceneLoaded != null)
