@@ -45,10 +45,10 @@ namespace Example
             switch (args[0])
             {
                 case "start":
-                    Host.Start();
+                    Start();
                     return true;
                 case "wait":
-                    Host.Wait(Number(args[1]));
+                    Wait(Number(args[1]));
                     return true;
                 case "tap":
                     return args.Length == 3 ? Tap(Number(args[1]), Number(args[2])) : Tap(args[1]);
@@ -59,12 +59,27 @@ namespace Example
                 case "key":
                     return Key(args[1]);
                 case "prefs":
-                    foreach (string pref in Host.Prefs())
-                        Host.Print(pref);
+                    Prefs();
                     return true;
             }
             Host.Print("unknown command: " + args[0]);
             return false;
+        }
+
+        public static void Start()
+        {
+            Host.Start();
+        }
+
+        public static void Wait(float seconds)
+        {
+            Host.Wait(seconds);
+        }
+
+        public static void Prefs()
+        {
+            foreach (string pref in Host.Prefs())
+                Host.Print(pref);
         }
 
         public static bool Tap(string name)

@@ -23,7 +23,7 @@ public class PlumberFieldBuilder
         {
             for (int j = 0; j < n; j++)
             {
-                field[i, j] = new Element();
+                field[i, j] = new Element { i = i, j = j };
             }
         }
 
@@ -58,8 +58,9 @@ public class PlumberFieldBuilder
 
     private Element GetRandomEdgeElement()
     {
-        // Throws if the edge list is empty, which happens only for a zero-sized field.
-        List<Element> shuffledAll = edgeSlotsList.Shuffle(true);
+        // Draws from the open edge cells only; throws if none is open (ProvideStartFinishPlace
+        // opens two on fields with four edge slots or more).
+        List<Element> shuffledAll = edgeSlotsList.FindAll(el => el.value == 1).Shuffle(true);
         return shuffledAll[0];
     }
     private void FindAllWays()
@@ -149,21 +150,46 @@ public class PlumberFieldBuilder
             }
         }
     }
+    /// <summary>
+    /// Joins every other way to the first: takes the nearest pair of cells between the two and
+    /// fills the cells of an L-shaped path from one to the other, along the column, then the row.
+    /// </summary>
     private void ConnectAllWays()
     {
+        for (int w = 1; w < allWays.Count; w++)
+        {
+            Element from = allWays[0][0], to = allWays[w][0];
+            foreach (var a in allWays[0])
+            {
+                foreach (var b in allWays[w])
+                {
+                    if (Mathf.Abs(a.i - b.i) + Mathf.Abs(a.j - b.j) < Mathf.Abs(from.i - to.i) + Mathf.Abs(from.j - to.j))
+                    {
+                        from = a;
+                        to = b;
+                    }
+                }
+            }
+
+            int i = from.i, j = from.j;
+            while (i != to.i)
+            {
+                i += i < to.i ? 1 : -1;
+                field[i, j].SetValue(1);
+            }
+            while (j != to.j)
+            {
+                j += j < to.j ? 1 : -1;
+                field[i, j].SetValue(1);
+            }
+        }
     }
     private void SetStartAndFinish()
     {
-        // Start and finish are drawn from all edge cells, open or not, so either may land on an
-        // empty cell.
         Element start = GetRandomEdgeElement();
         start.isStart = true;        
-        // At this point i and j still hold 0 because SetAllNeighbours fills them later, so the
-        // exit is computed as if the cell were at (0,0).
         start.SetExitOrientation();
         start.IncrementNeighboursCount();
-        // Sets orientation inside SetExitOrientation, not ExitOrientation, so this marks the
-        // default Up side.
         start.neighbours[start.ExitOrientation] = true;
 
         Element finish = GetRandomEdgeElement();
@@ -273,11 +299,9 @@ public class PlumberFieldBuilder
         {
             for (int j = 0; j < profile.width; j++)
             {
-                // The index i*height + j is row-major only when height equals width; otherwise
-                // slots overlap or are skipped.
-                profile._slots[(i * profile.height) + j].active = (field[i, j].value == 1) ? true : false;
-                profile._slots[(i * profile.height) + j].isFinish = field[i, j].isFinish;
-                profile._slots[(i * profile.height) + j].isStart = field[i, j].isStart;
+                profile._slots[(i * LevelButton.maxSize) + j].active = (field[i, j].value == 1) ? true : false;
+                profile._slots[(i * LevelButton.maxSize) + j].isFinish = field[i, j].isFinish;
+                profile._slots[(i * LevelButton.maxSize) + j].isStart = field[i, j].isStart;
                 if (field[i, j].isStart)
                 {
                     profile.startOrient = field[i, j].ExitOrientation;
@@ -286,8 +310,8 @@ public class PlumberFieldBuilder
                 {
                     profile.finishOrient = field[i, j].ExitOrientation;
                 }
-                profile._slots[(i * profile.height) + j].orientation = field[i, j].orientation;
-                profile._slots[(i * profile.height) + j].tubeType = field[i, j].tubeType;
+                profile._slots[(i * LevelButton.maxSize) + j].orientation = field[i, j].orientation;
+                profile._slots[(i * LevelButton.maxSize) + j].tubeType = field[i, j].tubeType;
             }
         }
     }
@@ -374,9 +398,7 @@ public class PlumberFieldBuilder
                 }
                 else if (upperElem.neighboursCount + upperElem.gapsCount > 1)
                 {
-                    // This compares against this cell's own neighboursCount, still 0 for a fresh
-                    // cell, so the result is always 0 here.
-                    int rand = Random.Range(0, upperElem.gapsCount + upperElem.neighboursCount) >= neighboursCount ? 0 : 1;
+                    int rand = Random.Range(0, upperElem.gapsCount + upperElem.neighboursCount) >= upperElem.neighboursCount ? 0 : 1;
                     SetValue(rand);
                 }
                 else
@@ -508,47 +530,46 @@ public class PlumberFieldBuilder
 
         public void SetExitOrientation()
         {
-            // The i > 1 and j > 1 bounds send rows and columns 1 into the corner branch, which
-            // sets nothing for non-corner cells there.
-            if (i > 1 && i < (PlumberFieldBuilder.Instanse.field.GetLength(0) - 1))
+            // Every exit points out of the field; a corner cell takes one of its two outer sides.
+            if (i > 0 && i < (PlumberFieldBuilder.Instanse.field.GetLength(0) - 1))
             {
                 if (j == 0)
                 {
-                    orientation = Tube.Positions.Left;
+                    ExitOrientation = Tube.Positions.Left;
                 }
                 else
                 {
-                    orientation = Tube.Positions.Right;
+                    ExitOrientation = Tube.Positions.Right;
                 }
             }
-            else if (j > 1 && j < (PlumberFieldBuilder.Instanse.field.GetLength(1) - 1))
+            else if (j > 0 && j < (PlumberFieldBuilder.Instanse.field.GetLength(1) - 1))
             {
                 if (i == 0)
                 {
-                    orientation = Tube.Positions.Up;
+                    ExitOrientation = Tube.Positions.Up;
                 }
                 else
                 {
-                    orientation = Tube.Positions.Down;
+                    ExitOrientation = Tube.Positions.Down;
                 }
             }
             else
             {
                 if (i == 0 && j == 0)
                 {
-                    orientation = Random.Range(0, 2) > 0 ? Tube.Positions.Right : Tube.Positions.Up;
+                    ExitOrientation = Random.Range(0, 2) > 0 ? Tube.Positions.Left : Tube.Positions.Up;
                 }
                 else if (i == PlumberFieldBuilder.Instanse.field.GetLength(0) - 1 && j == PlumberFieldBuilder.Instanse.field.GetLength(1) - 1)
                 {
-                    orientation = Random.Range(0, 2) > 0 ? Tube.Positions.Down : Tube.Positions.Left;
+                    ExitOrientation = Random.Range(0, 2) > 0 ? Tube.Positions.Down : Tube.Positions.Right;
                 }
                 else if (i == 0 && j == PlumberFieldBuilder.Instanse.field.GetLength(1) - 1)
                 {
-                    orientation = Random.Range(0, 2) > 0 ? Tube.Positions.Up : Tube.Positions.Left;
+                    ExitOrientation = Random.Range(0, 2) > 0 ? Tube.Positions.Up : Tube.Positions.Right;
                 }
                 else if (i == PlumberFieldBuilder.Instanse.field.GetLength(0) - 1 && j == 0) 
                 {
-                    orientation = Random.Range(0, 2) > 0 ? Tube.Positions.Right : Tube.Positions.Down;
+                    ExitOrientation = Random.Range(0, 2) > 0 ? Tube.Positions.Left : Tube.Positions.Down;
                 }
             }          
         }

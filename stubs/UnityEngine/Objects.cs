@@ -1,0 +1,339 @@
+// Stand-in for the Unity engine: objects, game objects, components and behaviours (written from the project's callers; nothing is drawn).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        string objName;
+        internal bool destroyed;
+        readonly int id = ++nextId;
+
+        public virtual string name { get { return objName; } set { objName = value; } }
+
+        public int GetInstanceID() { return id; }
+
+        internal static bool Alive(Object o) { return (object)o != null && !o.destroyed; }
+
+        // A destroyed object compares equal to null, as in Unity.
+        public static bool operator ==(Object a, Object b)
+        {
+            if ((object)a == null) return !Alive(b);
+            if ((object)b == null) return !Alive(a);
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return Alive(o); }
+
+        public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && !Alive(this); }
+        public override int GetHashCode() { return id; }
+        public override string ToString() { return Alive(this) ? name + " (" + GetType().FullName + ")" : "null"; }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return Engine.Copy(original, null, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return Instantiate(original, parent, false);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            T copy = Engine.Copy(original, null, false, Vector3.zero, Quaternion.identity, false);
+            Transform t = Engine.RootOf(copy);
+            if (t != null)
+            {
+                t.SetParent(parent, worldPositionStays);
+                Engine.Wake(t.gameObject);
+            }
+            return copy;
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return Engine.Copy(original, null, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return Engine.Copy(original, parent, true, position, rotation);
+        }
+
+        // Removed at the end of the frame (after t seconds when given).
+        public static void Destroy(Object obj, float t = 0)
+        {
+            if (Alive(obj)) Engine.DestroyLater(obj, t);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (Alive(go)) go.transform.root.gameObject.sceneHandle = -1;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (Object o in Engine.FindAll(typeof(T))) return (T)o;
+            return null;
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (Object o in Engine.FindAll(type)) return o;
+            return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (Object o in Engine.FindAll(typeof(T))) list.Add((T)o);
+            return list.ToArray();
+        }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool active = true;
+        internal bool prefab;
+        internal int sceneHandle;
+        internal bool pendingDestroy;
+        Transform trans;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, new Type[0]) { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            sceneHandle = SceneManagement.SceneManager.activeHandle;
+            Type tt = Array.Find(components, t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform);
+            trans = (Transform)Activator.CreateInstance(tt, true);
+            trans.Attach(this);
+            this.components.Add(trans);
+            Engine.objects.Add(this);
+            foreach (Type t in components)
+                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+
+        public Transform transform { get { return trans; } }
+        public string tag { get; set; } = "Untagged";
+        public bool activeSelf { get { return active; } }
+        public bool activeInHierarchy { get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
+        public GameObject gameObject { get { return this; } }
+
+        // In a loaded scene: not a prefab, not destroyed.
+        internal bool Live { get { return !destroyed && !trans.root.gameObject.prefab; } }
+        internal int SceneHandle { get { return trans.root.gameObject.sceneHandle; } }
+
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            active = value;
+            Engine.Wake(this);
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type need in new[] { r.m_Type0, r.m_Type1 })
+                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+            Component c = (Component)Activator.CreateInstance(type, true);
+            c.Attach(this);
+            components.Add(c);
+            c.Added();
+            Engine.Wake(c);
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c;
+            return default(T);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in components) if (c is T && !c.destroyed) list.Add((T)(object)c);
+            return list.ToArray();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            T[] all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            List<T> list = new List<T>();
+            Collect(this, includeInactive, list);
+            return list.ToArray();
+        }
+
+        static void Collect<T>(GameObject go, bool inactive, List<T> list)
+        {
+            if (!inactive && !go.activeInHierarchy) return;
+            list.AddRange(go.GetComponents<T>());
+            foreach (Transform child in go.transform) Collect(child.gameObject, inactive, list);
+        }
+
+
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in components.ToArray())
+                if (c is MonoBehaviour && !c.destroyed) Engine.Send(c, methodName, value);
+        }
+
+        // The first active object of that name (a path "a/b" walks down from a root object).
+        public static GameObject Find(string name)
+        {
+            string[] path = name.Trim('/').Split('/');
+            foreach (GameObject go in Engine.objects.ToArray())
+            {
+                if (!go.Live || !go.activeInHierarchy || go.name != path[0] || (path.Length > 1 && go.transform.parent != null)) continue;
+                Transform t = go.transform;
+                for (int i = 1; i < path.Length && t != null; i++) t = t.Find(path[i]);
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            }
+            return null;
+        }
+
+
+    }
+
+    public class Component : Object
+    {
+        GameObject owner;
+        internal bool awoken, enabledSent, started;
+
+        internal void Attach(GameObject go) { owner = go; }
+
+        // Called once the component is on its object (before any message).
+        internal virtual void Added() { }
+
+        // Engine-side reactions to being enabled and disabled (active object and enabled).
+        internal virtual void Enabled() { }
+        internal virtual void Disabled() { }
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner.transform; } }
+        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public override string name { get { return owner.name; } set { owner.name = value; } }
+
+        public T GetComponent<T>() { return owner.GetComponent<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+    }
+
+    public class Behaviour : Component
+    {
+        bool on = true;
+
+        public bool enabled
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                Engine.Wake(this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy && !destroyed; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public static void print(object message) { Debug.Log(message); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            IEnumerator e = Engine.Send(this, methodName, value) as IEnumerator;
+            return e == null ? null : Engine.StartRoutine(this, e, methodName);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null) routine.done = true;
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine c in Engine.routines) if (c.owner == this) c.done = true;
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            Engine.Send(so, "Awake", null);
+            Engine.Send(so, "OnEnable", null);
+            return so;
+        }
+    }
+
+    // Coroutines and what they wait for.
+    public class YieldInstruction { }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal string method;
+        internal bool done;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object wait;
+        internal double until;
+        internal int frame;
+
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public float progress { get; internal set; }
+        public bool isDone { get; internal set; }
+        public bool allowSceneActivation { get; set; } = true;
+        public event Action<AsyncOperation> completed;
+
+        internal void Finish()
+        {
+            progress = 1;
+            isDone = true;
+            if (completed != null) completed(this);
+        }
+    }
+}
