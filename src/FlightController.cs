@@ -40,8 +40,8 @@ public class FlightController : MonoBehaviour {
         fingerFlightTutorial.SetActive (false);
     }
     private void Start () {
-        InitObstacles ();
         InitLandingPlanet ();
+        InitObstacles ();
         PlanetBG.StarsApear += OnStarsAppear;
         OBTAVEL.Audio.AudioControllerBase.PlayMusic("FlightMusic",1,true);
         // Each spawned obstacle adds this share to the progress bar: 1/30, so the bar is full
@@ -77,7 +77,7 @@ public class FlightController : MonoBehaviour {
     private void InitLandingPlanet () {
         landingPlanet.sprite = OBTAVEL.BufferManager.GetVar<Sprite> (Vars.LandingPlanet);
         RocketLandingTransform.position = new Vector2 (landingPlanet.transform.position.x, landingPlanet.transform.position.y - landingPlanet.bounds.size.y * 0.3f);
-        // Later UpdateSet calls draw from this list, so the landing planet's sprite no longer
+        // The obstacles' UpdateSet calls draw from this list, so the landing planet's sprite never
         // appears on obstacles.
         var index = obstaclesSprites.IndexOf (landingPlanet.sprite);
         print ("planet index " + index);

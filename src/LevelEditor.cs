@@ -262,9 +262,9 @@ public class LevelButton : MonoBehaviour
 
     private void OnEnable()
     {
-        EasyTouch.On_TouchUp += OnButtonClick;
-        // Registered after OnButtonClick, but the click handler itself checks isTouched.
+        // Registered before OnButtonClick, so the click handler sees this touch-up's isTouched.
         EasyTouch.On_TouchUp += SetTouch;
+        EasyTouch.On_TouchUp += OnButtonClick;
         InitAnimator();
     }
 

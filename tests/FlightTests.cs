@@ -13,13 +13,14 @@ namespace Game.Tests
     public class FlightTests
     {
         /// <summary>
-        /// From the map, level 1 (tubes on Mars) and its play button, to the start of the flight.
+        /// From the map, a level (by default 1, tubes on Mars) and its play button, to the start of
+        /// the flight.
         /// </summary>
-        static void Fly(int complete = 0)
+        static void Fly(int complete = 0, int level = 1)
         {
             MapTests.OpenMap(complete);
-            Commands.Tap("3");
-            Commands.Tap("1");
+            Commands.Tap("8");
+            Commands.Tap(level.ToString());
             Commands.Click("PlayButton");
             for (int i = 0; i < 200 && SceneManager.GetActiveScene().name != "Flight"; i++)
                 Host.Frame();
@@ -70,8 +71,8 @@ namespace Game.Tests
             float stars = 0;
             for (int i = 0; i < 200 && SceneManager.GetActiveScene().name == "Flight"; i++)
             {
-                foreach (FlightObstacle ob in flight.activeObstacleList)
-                    foreach (SpriteRenderer r in ob.GetComponentsInChildren<SpriteRenderer>())
+                foreach (FlightObstacle ob in flight.activeObstacleList.Concat(flight.allObstacleList))
+                    foreach (SpriteRenderer r in ob.GetComponentsInChildren<SpriteRenderer>(true))
                         Assert.NotSame(landing, r.sprite);
                 Assert.Equal(spawned / 30f, Object.FindObjectOfType<FlightGameScale>().gameScale.fillAmount, 3);
                 stars = Mathf.Max(stars, flight.starsBG.color.a);
@@ -137,6 +138,18 @@ namespace Game.Tests
             float angle = planet.eulerAngles.z;
             Commands.Wait(0.1f);
             Assert.NotEqual(angle, planet.eulerAngles.z);
+        }
+
+        [Fact]
+        public void ObstaclesNeverShowTheLandingPlanetFromTheStart()
+        {
+            // Level 4 lands on Islands.
+            Fly(complete: 3, level: 4);
+            Sprite landing = MapScene.PlanetSprite(LevelButton.PlanetType.Islands);
+            Assert.Same(landing, FlightController.Instance.landingPlanet.sprite);
+            foreach (FlightObstacle ob in FlightController.Instance.allObstacleList)
+                foreach (SpriteRenderer r in ob.GetComponentsInChildren<SpriteRenderer>(true))
+                    Assert.NotSame(landing, r.sprite);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace Game.Tests
         /// Starts the game with this progress ("CompleteLevel") and rocket place ("CurPlanet"),
         /// and plays from the main menu to the map.
         /// </summary>
-        public static void OpenMap(int complete = 0, int planet = 0)
+        internal static void OpenMap(int complete = 0, int planet = 0)
         {
             TestGame.Start();
             PlayerPrefs.SetInt("CompleteLevel", complete);
@@ -80,6 +80,16 @@ namespace Game.Tests
             OpenMap(complete: 20);
             Assert.Equal(0, Level(8).transform.position.y, 3);
             Assert.False(Child(Level(8), "Lock").activeSelf);
+        }
+
+        [Fact]
+        public void TheFirstTapAfterLaunchOpensLevelOne()
+        {
+            OpenMap(complete: 0);
+            // As at launch: no touch has ended yet.
+            LevelButton.isTouched = false;
+            Commands.Tap("1");
+            Assert.Same(Level(1), BufferManager.GetVar<LevelButton>(Vars.LevelProfile));
         }
 
         [Fact]

@@ -106,7 +106,7 @@ namespace Game.Tests
         [Fact]
         public void InterstitialsShowOnSwitchesOutsideTheirList()
         {
-            Level.Play(1);
+            Level.Play(4);
             int map = Host.Log.IndexOf("[scene] Map");
             Assert.Equal(0, Count(interstitial, 0) - Count(interstitial, map));
             Assert.True(Count(interstitial, map) > 0);
@@ -124,7 +124,7 @@ namespace Game.Tests
         public void RateMeShowsOnLeavingAMinigameEvery180SecondsThenGoesOn()
         {
             // Before 240 s (60 + 180) the switch out of Tubes goes straight on.
-            Level.Play(1);
+            Level.Play(4);
             SceneLoader.SwitchToScene(Scenes.Map);
             Level.WaitFor("Map");
             Commands.Wait(240 - Time.time);
@@ -177,10 +177,11 @@ namespace Game.Tests
         [Fact]
         public void BannerShowsOutsideItsListAndTheColliderFollowsIt()
         {
-            Level.Play(1);
-            int tubes = Host.Log.IndexOf("[scene] Tubes");
-            Assert.DoesNotContain(Host.Log.Take(tubes), l => l.StartsWith("[ads] banner"));
-            Assert.Equal("[ads] banner shown BOTTOM_CENTER 320x50", Host.Log.Skip(tubes).Single(l => l.StartsWith("[ads] banner")));
+            Level.Play(4);
+            // None on the menu and the map; Tubes shows it.
+            int map = Host.Log.IndexOf("[scene] Map");
+            Assert.Equal(new[] { "[ads] banner shown BOTTOM_CENTER 320x50" }, Host.Log.Where(l => l.StartsWith("[ads] banner")));
+            Assert.True(Host.Log.IndexOf("[ads] banner shown BOTTOM_CENTER 320x50") > map);
 
             // A collider over the banner, as a scene with a banner holds one.
             GameObject go = Make.Obj("BannerCollider");
@@ -251,8 +252,10 @@ namespace Game.Tests
             Store.MarkPaid("remove_ads");
             try
             {
+                Assert.NotNull(GameObject.Find("RemoveAdsLabel"));
                 Commands.Click("RemoveAds");
                 Assert.True(ads == false);
+                Assert.Null(GameObject.Find("RemoveAdsLabel"));
                 Assert.Contains("[ads] banner hidden", Host.Log);
                 Assert.Null(GameObject.Find("RemoveAds"));
                 Assert.True(BillingManager.IsProductPurchased(Products.SKU_ADMOB));
@@ -266,6 +269,7 @@ namespace Game.Tests
                 TestGame.Start(prefs: prefs);
                 Commands.Wait(0.5f);
                 Assert.Null(GameObject.Find("RemoveAds"));
+                Assert.Null(GameObject.Find("RemoveAdsLabel"));
                 Assert.False(ManagerGoogle.IsAdmobEnabled());
             }
             finally

@@ -42,7 +42,8 @@ namespace Example
                 flight.obstaclesSprites.Add(MapScene.PlanetSprite(planet));
             flight.ObstaclePrefabList = new List<GameObject>
             {
-                Obstacle(1, -4, 3), Obstacle(2, 4, -2), Obstacle(3, 0, 6), Obstacle(4, -6, 1), Obstacle(5, 2, -6), Obstacle(6, -1, 5)
+                Obstacle(1, -5, 2, -1.5f, 5), Obstacle(2, -2, 5, 1.5f, -5), Obstacle(3, -6, 6, 0, 3),
+                Obstacle(4, -4, 4, 0, -7), Obstacle(5, 3, 7, -2, 5), Obstacle(6, -7, -3, -5, 1)
             };
             flight.coinPrefab = Coin();
             flight.allObstacleList = new List<FlightObstacle>();
@@ -66,7 +67,7 @@ namespace Example
         static void Rocket()
         {
             GameObject player = Make.Obj("Player");
-            GameObject rocket = Make.SpriteObj("Rocket", player.transform, 0, -3, Make.Sprite("Rocket", 1, 2));
+            GameObject rocket = Make.SpriteObj("Rocket", player.transform, 0, -3, Make.Sprite("Rocket", 0.8f, 1.6f));
             rocket.AddComponent<BoxCollider2D>();
             rocket.AddComponent<Rigidbody2D>();
             RocketController controller = rocket.AddComponent<RocketController>();
@@ -95,16 +96,17 @@ namespace Example
         }
 
         /// <summary>
-        /// An obstacle group: two planets (FlightObstacle gives them sprites) and two coin places.
+        /// An obstacle group: two planets (FlightObstacle gives them sprites) and two coin places
+        /// in the gaps.
         /// </summary>
-        static GameObject Obstacle(int number, float x1, float x2)
+        static GameObject Obstacle(int number, float x1, float x2, float coin1, float coin2)
         {
             GameObject go = Make.Obj("Obstacle" + number);
             go.AddComponent<FlightObstacle>();
             Make.Obj("Planet", go.transform, x1, 0).AddComponent<ObstaclePlanet>().gameObject.tag = "planetObstacle";
             Make.Obj("Planet", go.transform, x2, 1).AddComponent<ObstaclePlanet>().gameObject.tag = "planetObstacle";
-            Make.Obj("CoinPlace", go.transform, (x1 + x2) / 2, 0.5f).tag = "coin";
-            Make.Obj("CoinPlace", go.transform, -x2, -0.5f).tag = "coin";
+            Make.Obj("CoinPlace", go.transform, coin1, 0.5f).tag = "coin";
+            Make.Obj("CoinPlace", go.transform, coin2, -0.5f).tag = "coin";
             return Make.Prefab(go);
         }
 

@@ -9,7 +9,8 @@ namespace Example
 {
     /// <summary>
     /// The MainMenu scene: the menu music, the Play button, the sound and vibration toggles, the
-    /// remove-ads, restore and more-games buttons, Escape, and the loading bar of the switch out.
+    /// remove-ads button with its label, the restore and more-games buttons, Escape, and the
+    /// loading bar of the switch out.
     /// </summary>
     public static class MainMenuScene
     {
@@ -29,6 +30,9 @@ namespace Example
 
             // PurchaseButton sells SKU_ADMOB unless told otherwise.
             Button("RemoveAds", canvas, 7, 4).AddComponent<PurchaseButton>();
+            GameObject label = Make.UI("RemoveAdsLabel", canvas, 7, 3.2f);
+            label.AddComponent<Text>().text = "No ads";
+            label.AddComponent<DisableOnPurchase>();
             Button("Restore", canvas, 6, 4).AddComponent<RestorePurchaseButton>();
             Button("MoreGames", canvas, 7, -4).AddComponent<OpenURL>().URL = "https://www.kidsapps.example/more-games";
 

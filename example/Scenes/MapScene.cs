@@ -25,7 +25,7 @@ namespace Example
             Sprite sprite;
             if (!planets.TryGetValue(type, out sprite))
             {
-                sprite = Make.Sprite("Planet" + type, 5, 5);
+                sprite = Make.Sprite("Planet" + type, 4, 4);
                 planets[type] = sprite;
             }
             return sprite;
@@ -44,7 +44,10 @@ namespace Example
             // Buttons zigzag up the map, 3 units apart, level 1 at the bottom.
             List<SpriteRenderer> images = new List<SpriteRenderer>();
             for (int i = 0; i < LevelCount; i++)
-                images.Add(LevelButtonObj((i + 1).ToString(), levels.transform, i % 2 == 0 ? -2.5f : 2.5f, -1.5f * (LevelCount - 1) + 3 * i));
+            {
+                float x = i % 2 == 0 ? -2.5f : 2.5f, y = -1.5f * (LevelCount - 1) + 3 * i;
+                images.Add(LevelButtonObj((i + 1).ToString(), levels.transform, x, y));
+            }
 
             // The engine loads each button's saved settings with the scene.
             GameObject savesObj = Make.Obj("LevelSaves");

@@ -70,7 +70,7 @@ namespace Example
         /// </summary>
         public static GameObject MenuButton()
         {
-            GameObject button = Make.UI("MenuButton", null, -7.5f, 4);
+            GameObject button = MainMenuScene.Button("MenuButton", null, -7.5f, 4);
             button.AddComponent<GoToSceneButton>().target = Scenes.Map;
             return button;
         }
@@ -82,12 +82,12 @@ namespace Example
         public static GameObject FinalMenu(out LoadNextLevel loader)
         {
             GameObject menu = Make.UI("FinalMenu", null, 0, 12);
-            GameObject next = Make.UI("NextButton", menu.transform, 2, 0);
+            GameObject next = MainMenuScene.Button("NextButton", menu.transform, 2, 0);
             GoToSceneButton fly = next.AddComponent<GoToSceneButton>();
             fly.target = Scenes.Flight;
             loader = next.AddComponent<LoadNextLevel>();
             loader.gotoScene = fly;
-            Make.UI("MapButton", menu.transform, -2, 0).AddComponent<GoToSceneButton>().target = Scenes.Map;
+            MainMenuScene.Button("MapButton", menu.transform, -2, 0).AddComponent<GoToSceneButton>().target = Scenes.Map;
             return menu;
         }
     }

@@ -22,6 +22,7 @@ namespace OBTAVEL
     public static class AwakeStatic
     {
         private static readonly HashSet<Type> done = new HashSet<Type>();
+        private static GameObject session;
 
         /// <summary>
         /// Records that the type has awoken; its marked methods are not run again.
@@ -33,11 +34,17 @@ namespace OBTAVEL
 
         /// <summary>
         /// Runs every [AwakeStatic] method of the assembly whose type has not awoken yet; called by
-        /// the engine before the first scene, so a second start runs nothing.
+        /// the engine before the first scene. A second start runs nothing, unless the host was reset
+        /// (its kept object is gone): that is a new session, where every type awakes again.
         /// </summary>
         [RuntimeInitializeOnLoadMethod]
         public static void RunAll()
         {
+            if (session == null)
+            {
+                done.Clear();
+                session = Hidden.Host();
+            }
             const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             foreach (Type type in typeof(AwakeStatic).Assembly.GetTypes())
             {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the audio device; it prints what plays (written from the project's callers; nothing is heard).
+// Stand-in for the Unity engine: the audio device; it prints what plays (written from the project's callers; nothing is drawn or heard).
 using System.Globalization;
 
 namespace UnityEngine

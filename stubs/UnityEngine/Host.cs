@@ -69,6 +69,7 @@ namespace UnityEngine
             Physics2D.contacts.Clear();
             Resources.cache.Clear();
             AudioListener.pause = false;
+            Random.Seed();
         }
 
         // Takes go and its children out of the scene: no messages, not found, not updated. A prefab made
@@ -383,7 +384,7 @@ namespace UnityEngine
         }
 
         // Instantiate: new objects of each component type, serialized fields copied, references into the copy remapped.
-        internal static T Copy<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation, bool wake = true) where T : Object
+        internal static T Copy<T>(T original, bool place, Vector3 position, Quaternion rotation, bool wake = true) where T : Object
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -403,7 +404,6 @@ namespace UnityEngine
                 root = Clone(src.gameObject, map, pairs);
                 foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, 0);
                 root.name = src.name + "(Clone)";
-                if (parent != null) root.transform.SetParent(parent, false);
                 if (place)
                 {
                     root.transform.position = position;

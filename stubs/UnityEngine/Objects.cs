@@ -35,17 +35,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Engine.Copy(original, null, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Instantiate(original, parent, false);
+            return Engine.Copy(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            T copy = Engine.Copy(original, null, false, Vector3.zero, Quaternion.identity, false);
+            T copy = Engine.Copy(original, false, Vector3.zero, Quaternion.identity, false);
             Transform t = Engine.RootOf(copy);
             if (t != null)
             {
@@ -57,12 +52,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Engine.Copy(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Engine.Copy(original, parent, true, position, rotation);
+            return Engine.Copy(original, true, position, rotation);
         }
 
         // Removed at the end of the frame (after t seconds when given).
@@ -80,12 +70,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (Object o in Engine.FindAll(typeof(T))) return (T)o;
-            return null;
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Engine.FindAll(type)) return o;
             return null;
         }
 
@@ -203,21 +187,11 @@ namespace UnityEngine
                 if (c is MonoBehaviour && !c.destroyed) Engine.Send(c, methodName, value);
         }
 
-        // The first active object of that name (a path "a/b" walks down from a root object).
+        // The first active object of that name.
         public static GameObject Find(string name)
         {
-            string[] path = name.Trim('/').Split('/');
-            foreach (GameObject go in Engine.objects.ToArray())
-            {
-                if (!go.Live || !go.activeInHierarchy || go.name != path[0] || (path.Length > 1 && go.transform.parent != null)) continue;
-                Transform t = go.transform;
-                for (int i = 1; i < path.Length && t != null; i++) t = t.Find(path[i]);
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
+            return Engine.objects.Find(go => go.Live && go.activeInHierarchy && go.name == name);
         }
-
-
     }
 
     public class Component : Object

@@ -19,12 +19,13 @@ namespace UnityEngine
         internal Rigidbody2D Body { get { return GetComponent<Rigidbody2D>(); } }
         public Bounds bounds { get { return Renderer.Box(transform, offset, Size); } }
 
+        // Strictly inside the box as placed in the world (a box scaled to nothing holds no point).
         public bool OverlapPoint(Vector2 point)
         {
             if (!isActiveAndEnabled) return false;
-            Vector3 p = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-            Vector2 s = Size;
-            return Math.Abs(p.x - offset.x) <= s.x / 2 && Math.Abs(p.y - offset.y) <= s.y / 2;
+            Vector3 s = Vector3.Scale(transform.lossyScale, Size);
+            Vector2 d = Mathf.Turn(point - (Vector2)transform.TransformPoint(offset), -transform.WorldZ);
+            return Math.Abs(d.x) < Math.Abs(s.x) / 2 && Math.Abs(d.y) < Math.Abs(s.y) / 2;
         }
 
         internal Vector2 SpriteSize()

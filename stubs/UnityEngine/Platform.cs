@@ -38,7 +38,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Host.Print("[url] " + url); }
-        public static void Quit() { Host.Print("[quit]"); }
     }
 
     public static class SleepTimeout

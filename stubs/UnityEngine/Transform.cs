@@ -17,11 +17,8 @@ namespace UnityEngine
         }
 
         public Transform root { get { return up_ == null ? this : up_.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         // Keeps the world position, turn and scale unless worldPositionStays is false.
         public void SetParent(Transform p, bool worldPositionStays)
@@ -60,12 +57,6 @@ namespace UnityEngine
             get { return up_ == null ? scale : Vector3.Scale(up_.lossyScale, scale); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return new Vector3(euler.x, euler.y, Mathf.Angle360(euler.z)); }
-            set { euler = value; }
-        }
-
         public Vector3 eulerAngles
         {
             get { return new Vector3(euler.x, euler.y, Mathf.Angle360(WorldZ)); }
@@ -78,8 +69,6 @@ namespace UnityEngine
             set { eulerAngles = value.eulerAngles; }
         }
 
-        public Vector3 right { get { return Mathf.Turn(Vector2.right, WorldZ); } }
-        public Vector3 up { get { return Mathf.Turn(Vector2.up, WorldZ); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {

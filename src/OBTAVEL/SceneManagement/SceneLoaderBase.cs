@@ -20,6 +20,9 @@ namespace OBTAVEL.SceneManagement
     public class TransitionHandler
     {
         public bool IsDone { get; internal set; }
+
+        // The new scene (or the simulated action) is behind; only the fade in is left.
+        internal bool is_shown;
     }
 
     /// <summary>
@@ -42,6 +45,8 @@ namespace OBTAVEL.SceneManagement
         private static SceneOffer open_offer;
         private static string target_scene;
         private static TransitionHandler running;
+        private static Coroutine running_routine;
+        private static TransitionRunner runner;
 
         // The scene the running switch loads (offers read it).
         internal static string loading_scene;
@@ -75,8 +80,9 @@ namespace OBTAVEL.SceneManagement
         }
 
         /// <summary>
-        /// Fades out, loads the scene (or the scene of an offer that steps in), fades in. While a
-        /// transition runs, another call returns the running one.
+        /// Fades out, loads the scene (or the scene of an offer that steps in), fades in. Until the
+        /// scene is loaded, another call returns the running transition; during the fade in, it
+        /// cuts that short.
         /// </summary>
         public static TransitionHandler SwitchToScene(string scene,
             TransitionMethod transition_type = default(TransitionMethod),
@@ -88,7 +94,8 @@ namespace OBTAVEL.SceneManagement
 
             string current = GetCurrentSceneName();
             loading_scene = PickScene(current, scene);
-            return Run(Switch(current, loading_scene, Duration(fade_duration), scene_load_mode));
+            TransitionHandler handler = new TransitionHandler();
+            return Run(handler, Switch(handler, current, loading_scene, Duration(fade_duration), scene_load_mode));
         }
 
         /// <summary>
@@ -101,7 +108,8 @@ namespace OBTAVEL.SceneManagement
             if (IsRunning())
                 return running;
 
-            return Run(Simulate(on_screen_obscured, on_transition, Duration(override_duration)));
+            TransitionHandler handler = new TransitionHandler();
+            return Run(handler, Simulate(handler, on_screen_obscured, on_transition, Duration(override_duration)));
         }
 
         //=========================================================================
@@ -142,18 +150,22 @@ namespace OBTAVEL.SceneManagement
         private static bool IsRunning()
         {
             // A runner destroyed mid-way (a host reset) leaves nothing running.
-            return running != null && !running.IsDone && runner != null;
+            return running != null && !running.is_shown && runner != null;
         }
 
-        private static TransitionRunner runner;
-
-        private static TransitionHandler Run(IEnumerator routine)
+        private static TransitionHandler Run(TransitionHandler handler, IEnumerator routine)
         {
+            if (running != null && !running.IsDone)
+            {
+                if (runner != null)
+                    runner.StopCoroutine(running_routine);
+                running.IsDone = true;
+            }
             if (runner == null)
                 runner = Hidden.Get<TransitionRunner>();
-            running = new TransitionHandler();
-            runner.StartCoroutine(Finish(routine, running));
-            return running;
+            running = handler;
+            running_routine = runner.StartCoroutine(Finish(routine, handler));
+            return handler;
         }
 
         private static IEnumerator Finish(IEnumerator routine, TransitionHandler handler)
@@ -162,7 +174,8 @@ namespace OBTAVEL.SceneManagement
             handler.IsDone = true;
         }
 
-        private static IEnumerator Switch(string from, string to, float duration, LoadSceneMode mode)
+        private static IEnumerator Switch(TransitionHandler handler, string from, string to, float duration,
+            LoadSceneMode mode)
         {
             yield return new WaitForSeconds(duration);
 
@@ -187,13 +200,16 @@ namespace OBTAVEL.SceneManagement
                 load.allowSceneActivation = true;
                 yield return load;
             }
+            handler.is_shown = true;
 
             yield return new WaitForSeconds(duration);
         }
 
-        private static IEnumerator Simulate(Action on_screen_obscured, Action on_transition, float duration)
+        private static IEnumerator Simulate(TransitionHandler handler, Action on_screen_obscured, Action on_transition,
+            float duration)
         {
             yield return new WaitForSeconds(duration);
+            handler.is_shown = true;
             if (on_screen_obscured != null)
                 on_screen_obscured();
             if (on_transition != null)
