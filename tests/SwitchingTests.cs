@@ -183,10 +183,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "[ads] banner shown BOTTOM_CENTER 320x50" }, Host.Log.Where(l => l.StartsWith("[ads] banner")));
             Assert.True(Host.Log.IndexOf("[ads] banner shown BOTTOM_CENTER 320x50") > map);
 
-            // A collider over the banner, as a scene with a banner holds one.
-            GameObject go = Make.Obj("BannerCollider");
-            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-            go.AddComponent<BannerPannelCollider>();
+            BoxCollider2D box = GameObject.Find("BannerCollider").GetComponent<BoxCollider2D>();
             Camera cam = Camera.main;
             float unit = 2 * cam.orthographicSize / Screen.height;
             Vector2 banner = ManagerGoogle.GetBannerSizeInPX() * unit;

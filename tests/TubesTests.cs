@@ -20,8 +20,6 @@ namespace Game.Tests
             PlayerPrefs.SetInt("CurPlanet", number);
             Commands.Click("Play");
             WaitFor("Map");
-            // A first touch anywhere: level 1 ignores the map's very first touch (LevelButton.isTouched).
-            Commands.Tap(8, -4.5f);
             Commands.Tap(number.ToString());
             Commands.Wait(0.5f);
             Commands.Click("PlayButton");

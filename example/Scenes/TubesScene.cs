@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using OBTAVEL;
+using OBTAVEL.ADS;
 using OBTAVEL.SceneManagement;
 using Spine.Unity;
 using UnityEngine;
@@ -38,12 +39,12 @@ namespace Example
                 game.electricCabelSprites.Add(Make.Sprite("Cable" + type));
             }
 
-            // The field fits between the markers: 8 wide, 7 high, centred a little low.
+            // The field fits between the markers, 6.4 wide and high, above the banner.
             game.top = Make.Obj("Top", null, 0, 3.5f).transform;
-            game.bottom = Make.Obj("Bottom", null, 0, -3.5f).transform;
-            game.left = Make.Obj("Left", null, -4, 0).transform;
-            game.right = Make.Obj("Right", null, 4, 0).transform;
-            game.center = Make.Obj("Center", null, 0, -0.5f).transform;
+            game.bottom = Make.Obj("Bottom", null, 0, -2.9f).transform;
+            game.left = Make.Obj("Left", null, -3.2f, 0).transform;
+            game.right = Make.Obj("Right", null, 3.2f, 0).transform;
+            game.center = Make.Obj("Center", null, 0, 0.3f).transform;
             game.tubesGroup = Make.Obj("TubesGroup").transform;
 
             game.PetrolAnimBg = Make.Obj("PetrolBg").AddComponent<SkeletonAnimation>();
@@ -52,6 +53,11 @@ namespace Example
             game.fingerTapTutorial = Make.SpriteObj("FingerTap", null, 0, 0, Make.Sprite("FingerTap"));
             game.menuButton = MenuButton();
             game.finalMenu = FinalMenu(out game.levelLoader).GetComponent<RectTransform>();
+
+            // The banner shows on this scene; its collider keeps taps off it.
+            GameObject banner = Make.Obj("BannerCollider");
+            banner.AddComponent<BoxCollider2D>();
+            banner.AddComponent<BannerPannelCollider>();
         }
 
         /// <summary>
