@@ -27,7 +27,18 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
+        bool muted;
+
+        // The device says when a playing source falls silent or sounds again.
+        public bool mute
+        {
+            get { return muted; }
+            set
+            {
+                if (value != muted && clip != null && isPlaying) Host.Print("[sound] " + (value ? "mute " : "unmute ") + clip.name);
+                muted = value;
+            }
+        }
         public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerPause { get; set; }
 
