@@ -61,8 +61,6 @@ namespace Example
             GameObject go = Button(name, parent, x, y);
             AudioToggle toggle = go.AddComponent<AudioToggle>();
             toggle.ToggleType = type;
-            toggle.sprite_on = Make.Sprite(name + "Off");
-            toggle.sprite_off = Make.Sprite(name + "On");
         }
     }
 }
