@@ -10,7 +10,6 @@ namespace Spine
     {
         public string Animation;
         public bool Loop;
-        public float Delay;
         public TrackEntry Next;
     }
 
@@ -42,7 +41,7 @@ namespace Spine
             {
                 last = last.Next;
             }
-            last.Next = new TrackEntry { Animation = animationName, Loop = loop, Delay = delay };
+            last.Next = new TrackEntry { Animation = animationName, Loop = loop };
             History.Add(last.Next);
             return last.Next;
         }

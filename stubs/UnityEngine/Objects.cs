@@ -87,7 +87,6 @@ namespace UnityEngine
         internal bool active = true;
         internal bool prefab;
         internal int sceneHandle;
-        internal bool pendingDestroy;
         Transform trans;
 
         public GameObject() : this("New Game Object") { }
@@ -115,7 +114,6 @@ namespace UnityEngine
 
         // In a loaded scene: not a prefab, not destroyed.
         internal bool Live { get { return !destroyed && !trans.root.gameObject.prefab; } }
-        internal int SceneHandle { get { return trans.root.gameObject.sceneHandle; } }
 
         public void SetActive(bool value)
         {
@@ -123,8 +121,6 @@ namespace UnityEngine
             active = value;
             Engine.Wake(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -253,11 +249,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) routine.done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.routines) if (c.owner == this) c.done = true;
         }
     }
 

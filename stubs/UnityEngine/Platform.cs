@@ -127,27 +127,11 @@ namespace UnityEngine
                 {
                     string[] p = line.Split('\t');
                     if (p.Length != 3) continue;
-                    string key = Unescape(p[1]), v = Unescape(p[2]);
-                    if (p[0] == "i") prefs[key] = int.Parse(v, CultureInfo.InvariantCulture);
-                    else if (p[0] == "f") prefs[key] = float.Parse(v, CultureInfo.InvariantCulture);
-                    else prefs[key] = v;
+                    if (p[0] == "i") prefs[p[1]] = int.Parse(p[2], CultureInfo.InvariantCulture);
+                    else prefs[p[1]] = float.Parse(p[2], CultureInfo.InvariantCulture);
                 }
                 return prefs;
             }
-        }
-
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-        static string Unescape(string s)
-        {
-            StringBuilder b = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { b.Append(s[i]); continue; }
-                char c = s[++i];
-                b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            return b.ToString();
         }
 
         static string Text(object v)
@@ -163,7 +147,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -178,19 +161,6 @@ namespace UnityEngine
             return v is float ? (float)v : v is int ? (int)v : defaultValue;
         }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object v;
-            return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-        }
-
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Prefs.Remove(key)) Save();
-        }
-
         public static void DeleteAll()
         {
             Prefs.Clear();
@@ -203,7 +173,7 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(loadedFrom)) return;
             StringBuilder b = new StringBuilder();
             foreach (KeyValuePair<string, object> p in all)
-                b.Append(p.Value is int ? "i" : p.Value is float ? "f" : "s").Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(Text(p.Value))).Append('\n');
+                b.Append(p.Value is int ? "i" : "f").Append('\t').Append(p.Key).Append('\t').Append(Text(p.Value)).Append('\n');
             Directory.CreateDirectory(loadedFrom);
             File.WriteAllText(FilePath, b.ToString());
         }

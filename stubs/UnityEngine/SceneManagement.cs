@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() { return handle != 0; }
 
         public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
         public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
