@@ -37,7 +37,7 @@ namespace OBTAVEL
         /// the engine before the first scene. A second start runs nothing, unless the host was reset
         /// (its kept object is gone): that is a new session, where every type awakes again.
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         public static void RunAll()
         {
             if (session == null)

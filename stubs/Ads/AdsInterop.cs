@@ -92,7 +92,7 @@ namespace OBTAVEL.ADS
         /// <summary>
         /// A new start of the app shows no ad yet.
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         public static void Reset()
         {
             IsBannerShown = false;

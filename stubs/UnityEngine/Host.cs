@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, int buildIndex, Action build) { SceneManager.Register(name, buildIndex, build); }
 
-        // Runs the [RuntimeInitializeOnLoadMethod] methods (explicit AfterSceneLoad ones after it), then loads build index 0.
+        // Runs the BeforeSceneLoad [RuntimeInitializeOnLoadMethod] methods, loads build index 0, then runs the AfterSceneLoad ones.
         public static void Start()
         {
             List<MethodInfo> after = new List<MethodInfo>();
@@ -37,7 +37,7 @@ namespace UnityEngine
                     {
                         RuntimeInitializeOnLoadMethodAttribute a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
                         if (a == null || m.GetParameters().Length > 0) continue;
-                        if (a.explicitAfter) after.Add(m); else Engine.Call(m, null, null);
+                        if (a.loadType == RuntimeInitializeLoadType.AfterSceneLoad) after.Add(m); else Engine.Call(m, null, null);
                     }
             }
             SceneManager.LoadScene(0);

@@ -227,7 +227,7 @@ namespace OBTAVEL.SceneManagement
         /// At start-up: a fresh loader, and one of each [InitializeSceneOffer] class added (again
         /// fresh when the host starts once more).
         /// </summary>
-        [RuntimeInitializeOnLoadMethod]
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         private static void InitializeOffers()
         {
             offers.Clear();
