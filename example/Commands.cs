@@ -13,8 +13,6 @@ namespace Example
     {
         const int dragFrames = 10;
 
-        public static string ExampleDir { get { return SourceDir(); } }
-
         static string SourceDir([CallerFilePath] string path = "")
         {
             return Path.GetDirectoryName(path);
@@ -27,43 +25,49 @@ namespace Example
         public static void Setup(string prefs, string data, RuntimePlatform platform)
         {
             Application.persistentDataPath = prefs;
-            Application.dataPath = data ?? Path.Combine(ExampleDir, "Assets");
+            Application.dataPath = data ?? Path.Combine(SourceDir(), "Assets");
             Application.platform = platform;
             ExampleScenes.Register();
         }
 
-        public static bool Run(string line)
+        public static void Run(string line)
         {
             int hash = line.IndexOf('#');
             if (hash >= 0)
                 line = line.Substring(0, hash);
             string[] args = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (args.Length == 0)
-                return true;
+                return;
 
             Host.Print("> " + string.Join(" ", args));
             switch (args[0])
             {
                 case "start":
                     Start();
-                    return true;
+                    return;
                 case "wait":
                     Wait(Number(args[1]));
-                    return true;
+                    return;
                 case "tap":
-                    return args.Length == 3 ? Tap(Number(args[1]), Number(args[2])) : Tap(args[1]);
+                    if (args.Length == 3)
+                        Tap(Number(args[1]), Number(args[2]));
+                    else
+                        Tap(args[1]);
+                    return;
                 case "drag":
-                    return Drag(args[1], Number(args[2]), Number(args[3]));
+                    Drag(args[1], Number(args[2]), Number(args[3]));
+                    return;
                 case "click":
-                    return Click(args[1]);
+                    Click(args[1]);
+                    return;
                 case "key":
-                    return Key(args[1]);
+                    Key(args[1]);
+                    return;
                 case "prefs":
                     Prefs();
-                    return true;
+                    return;
             }
             Host.Print("unknown command: " + args[0]);
-            return false;
         }
 
         public static void Start()
@@ -82,33 +86,33 @@ namespace Example
                 Host.Print(pref);
         }
 
-        public static bool Tap(string name)
+        public static void Tap(string name)
         {
             GameObject go = Find(name);
-            return go != null && Tap(go.transform.position.x, go.transform.position.y);
+            if (go != null)
+                Tap(go.transform.position.x, go.transform.position.y);
         }
 
         /// <summary>
         /// A touch down, a frame, a touch up at a world point.
         /// </summary>
-        public static bool Tap(float x, float y)
+        public static void Tap(float x, float y)
         {
             Vector2 screen = ToScreen(x, y);
             Host.SetMouse(screen, true);
             Host.Frame();
             Host.SetMouse(screen, false);
             Host.Frame();
-            return true;
         }
 
         /// <summary>
         /// Presses on an object, moves to a world point over some frames and releases there.
         /// </summary>
-        public static bool Drag(string name, float x, float y)
+        public static void Drag(string name, float x, float y)
         {
             GameObject go = Find(name);
             if (go == null)
-                return false;
+                return;
 
             Vector2 from = ToScreen(go.transform.position.x, go.transform.position.y);
             Vector2 to = ToScreen(x, y);
@@ -121,7 +125,6 @@ namespace Example
             }
             Host.SetMouse(to, false);
             Host.Frame();
-            return true;
         }
 
         public static bool Click(string name)
@@ -134,17 +137,16 @@ namespace Example
             return true;
         }
 
-        public static bool Key(string name)
+        public static void Key(string name)
         {
             KeyCode key;
             if (!Enum.TryParse(name, out key))
             {
                 Host.Print("unknown key: " + name);
-                return false;
+                return;
             }
             Host.PressKey(key);
             Host.Frame();
-            return true;
         }
 
         static GameObject Find(string name)

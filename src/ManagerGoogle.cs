@@ -15,7 +15,7 @@ public static class ManagerGoogle
 
     public static bool IsAdmobEnabled()
     {
-        return !BillingManagerBase.IsProductPurchased(Products.SKU_ADMOB.ToString());
+        return !BillingManager.IsProductPurchased(Products.SKU_ADMOB);
     }
 
     /// <summary>
@@ -38,16 +38,13 @@ public static class ManagerGoogle
     }
 
     /// <summary>
-    /// Called by the billing once ads change: with ads off every banner goes, then listeners hear it.
+    /// Called by the billing once SKU_ADMOB is owned: every banner goes, then listeners hear ads are off.
     /// </summary>
-    internal static void SetAdsEnabled(bool enabled)
+    internal static void DisableAds()
     {
-        if (!enabled)
-        {
-            AdsInterop.HideBanner();
-            AdsInterop.HideNativeBanner();
-        }
+        AdsInterop.HideBanner();
+        AdsInterop.HideNativeBanner();
         if (OnAdsEnabled != null)
-            OnAdsEnabled(enabled);
+            OnAdsEnabled(false);
     }
 }

@@ -35,11 +35,12 @@ namespace Example
 
             FlightController flight = Make.Obj("FlightController").AddComponent<FlightController>();
             flight.PlanetsBGList = new List<GameObject>();
-            foreach (LevelButton.PlanetType planet in Enum.GetValues(typeof(LevelButton.PlanetType)))
-                flight.PlanetsBGList.Add(PlanetBackground(planet));
             flight.obstaclesSprites = new List<Sprite>();
             foreach (LevelButton.PlanetType planet in Enum.GetValues(typeof(LevelButton.PlanetType)))
+            {
+                flight.PlanetsBGList.Add(PlanetBackground(planet));
                 flight.obstaclesSprites.Add(MapScene.PlanetSprite(planet));
+            }
             flight.ObstaclePrefabList = new List<GameObject>
             {
                 Obstacle(1, -5, 2, -1.5f, 5), Obstacle(2, -2, 5, 1.5f, -5), Obstacle(3, -6, 6, 0, 3),
@@ -56,7 +57,7 @@ namespace Example
             flight.RocketLandingTransform = Make.Obj("RocketLanding").transform;
             flight.fingerFlightTutorial = Make.SpriteObj("FingerTutorial", null, 0, -2, Make.Sprite("Finger", 1, 1));
 
-            GameScale(flight);
+            GameScale();
             Coins();
         }
 
@@ -119,7 +120,7 @@ namespace Example
             return Make.Prefab(go);
         }
 
-        static void GameScale(FlightController flight)
+        static void GameScale()
         {
             GameObject go = Make.UI("GameScale", null, 0, 4.5f);
             FlightGameScale scale = go.AddComponent<FlightGameScale>();

@@ -12,7 +12,7 @@ namespace Example
     /// </summary>
     public static class MapScene
     {
-        public const int LevelCount = 8;
+        const int LevelCount = 8;
 
         static readonly Dictionary<LevelButton.PlanetType, Sprite> planets = new Dictionary<LevelButton.PlanetType, Sprite>();
 

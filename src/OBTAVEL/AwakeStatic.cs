@@ -11,11 +11,8 @@ namespace OBTAVEL
     [AttributeUsage(AttributeTargets.Method)]
     public class AwakeStaticAttribute : Attribute
     {
-        public readonly bool value;
-
         public AwakeStaticAttribute(bool value)
         {
-            this.value = value;
         }
     }
 
@@ -38,7 +35,7 @@ namespace OBTAVEL
         /// (its kept object is gone): that is a new session, where every type awakes again.
         /// </summary>
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
-        public static void RunAll()
+        private static void RunAll()
         {
             if (session == null)
             {

@@ -16,7 +16,7 @@ namespace OBTAVEL
         }
 
         /// <summary>
-        /// The stored value as T; an enum converts to and from its number. Default when unset.
+        /// The stored value as T; an enum converts to its number. Default when unset.
         /// </summary>
         public static T GetVar<T>(Vars key)
         {
@@ -25,8 +25,6 @@ namespace OBTAVEL
                 return default(T);
             if (value is T)
                 return (T)value;
-            if (typeof(T).IsEnum)
-                return (T)Enum.ToObject(typeof(T), value);
             return (T)Convert.ChangeType(value, typeof(T));
         }
     }

@@ -26,7 +26,7 @@ namespace OBTAVEL
         /// <summary>
         /// Checks the watched keys each frame.
         /// </summary>
-        public class Poller : MonoBehaviour
+        private class Poller : MonoBehaviour
         {
             void Update()
             {

@@ -11,10 +11,10 @@ namespace OBTAVEL.ADS
         public static event Action OnHideBannerAd;
         public static event Action<AdPosition, AdSize> OnRefreshBannerAd;
 
-        public static bool IsBannerShown { get; private set; }
+        private static bool IsBannerShown { get; set; }
         public static AdPosition BannerPosition { get; private set; }
-        public static AdSize BannerSize { get; private set; } = AdSize.Banner;
-        public static bool IsNativeBannerShown { get; private set; }
+        private static AdSize BannerSize { get; set; } = AdSize.Banner;
+        private static bool IsNativeBannerShown { get; set; }
 
         /// <summary>
         /// The shown banner's size in screen pixels (dp * dpi / 160); zero while hidden.
@@ -49,7 +49,7 @@ namespace OBTAVEL.ADS
                 OnShowBannerAd(true);
         }
 
-        public static void RefreshBanner(AdPosition pos, AdSize size)
+        private static void RefreshBanner(AdPosition pos, AdSize size)
         {
             BannerPosition = pos;
             BannerSize = size;

@@ -50,15 +50,11 @@ namespace DG.Tweening
                 v => { Color c = r.color; c.a = v.x; r.color = c; }, s => new Vector3(endValue, 0, 0));
         }
 
-        /// <summary>Stops the target's tweens where they are, or ends them when complete.</summary>
+        /// <summary>Stops the target's tweens where they are (the game never completes them here).</summary>
         public static void DOKill(this Component target, bool complete = false)
         {
             foreach (Tween tween in DOTween.Of(target))
             {
-                if (complete)
-                {
-                    tween.Complete();
-                }
                 DOTween.Remove(tween);
             }
         }

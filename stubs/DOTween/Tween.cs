@@ -54,9 +54,9 @@ namespace DG.Tweening
         /// <summary>Advances by dt seconds; false once the tween is over.</summary>
         internal bool Step(float dt)
         {
-            if (target is object && (target == null || target.gameObject == null))
+            if (target is object && target == null)
             {
-                return false;   // the target or its object was destroyed
+                return false;   // the target was destroyed
             }
             elapsed += dt;
             if (elapsed < delay)
@@ -66,10 +66,6 @@ namespace DG.Tweening
             if (!started)
             {
                 Begin();
-            }
-            if (killed)
-            {
-                return false;
             }
             float p = duration <= 0 ? 1 : Math.Min(1, (elapsed - delay) / duration);
             if (apply != null)
@@ -87,10 +83,6 @@ namespace DG.Tweening
         /// <summary>Jumps to the end and runs OnComplete.</summary>
         internal void Complete()
         {
-            if (killed)
-            {
-                return;
-            }
             if (!started)
             {
                 Begin();
@@ -135,14 +127,11 @@ namespace DG.Tweening
         static readonly List<Tween> tweens = new List<Tween>();
         static DOTweenComponent runner;
 
+        /// <summary>Stops every tween where it is (the game never completes them here).</summary>
         public static void KillAll(bool complete = false)
         {
             foreach (Tween tween in tweens.ToArray())
             {
-                if (complete)
-                {
-                    tween.Complete();
-                }
                 Remove(tween);
             }
         }

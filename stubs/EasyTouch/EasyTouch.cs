@@ -53,8 +53,7 @@ public class EasyTouch : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             touch = new Gesture { position = Input.mousePosition };
-            Camera cam = Camera.main;
-            Collider2D picked = cam != null ? Physics2D.OverlapPoint(cam.ScreenToWorldPoint(touch.position)) : null;
+            Collider2D picked = Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(touch.position));
             touch.pickedObject = picked != null ? picked.gameObject : null;
             if (touchStart != null)
             {

@@ -9,7 +9,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation;
-        public bool Loop;
         public TrackEntry Next;
     }
 
@@ -23,7 +22,7 @@ namespace Spine
         /// <summary>Plays the animation now, dropping what the track played and queued.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry { Animation = animationName, Loop = loop };
+            TrackEntry entry = new TrackEntry { Animation = animationName };
             tracks[trackIndex] = entry;
             History.Add(entry);
             return entry;
@@ -41,7 +40,7 @@ namespace Spine
             {
                 last = last.Next;
             }
-            last.Next = new TrackEntry { Animation = animationName, Loop = loop };
+            last.Next = new TrackEntry { Animation = animationName };
             History.Add(last.Next);
             return last.Next;
         }

@@ -39,14 +39,14 @@ namespace UnityEngine
                 muted = value;
             }
         }
-        public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerPause { get; set; }
 
         public bool isPlaying { get { return endTime >= 0 && (loop || Engine.time < endTime - 1e-6); } }
 
+        // Plays on awake.
         internal override void Enabled()
         {
-            if (playOnAwake && clip != null) Play();
+            if (clip != null) Play();
         }
 
         internal override void Disabled() { endTime = -1; }

@@ -110,7 +110,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<Object, double>> later = new List<KeyValuePair<Object, double>>();
+        internal static readonly List<Object> later = new List<Object>();
         internal static double time;
         internal static int frameCount;
         internal static int hold;        // > 0 while a scene is built or a copy is made: no messages
@@ -130,7 +130,7 @@ namespace UnityEngine
                     {
                         m.started = true;
                         IEnumerator e = Send(m, "Start", null) as IEnumerator;
-                        if (e != null && !m.destroyed) StartRoutine(m, e, null);
+                        if (e != null && !m.destroyed) StartRoutine(m, e);
                     }
                 foreach (MonoBehaviour m in Behaviours())
                     if (m.started && m.enabledSent && !m.destroyed) Send(m, "Update", null);
@@ -144,12 +144,11 @@ namespace UnityEngine
                     if (go.Live)
                         foreach (Component c in go.components.ToArray())
                             if (c is Animation && c.enabledSent && !c.destroyed) ((Animation)c).Tick(Time.deltaTime);
-                foreach (KeyValuePair<Object, double> p in later.ToArray())
-                    if (p.Value <= time + 1e-6)
-                    {
-                        later.Remove(p);
-                        if (Object.Alive(p.Key)) DestroyNow(p.Key);
-                    }
+                foreach (Object o in later.ToArray())
+                {
+                    later.Remove(o);
+                    if (Object.Alive(o)) DestroyNow(o);
+                }
             }
             finally
             {
@@ -242,14 +241,14 @@ namespace UnityEngine
             return found;
         }
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, string method)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, method = method };
+            Coroutine c = new Coroutine { owner = owner };
             c.stack.Push(e);
             routines.Add(c);
             Step(c);
@@ -266,7 +265,6 @@ namespace UnityEngine
             if (frameCount <= c.frame) return false;
             if (c.wait is WaitForSeconds) return time >= c.until - 1e-6;
             if (c.wait is AsyncOperation) return ((AsyncOperation)c.wait).isDone;
-            if (c.wait is Coroutine) return ((Coroutine)c.wait).done;
             return true;
         }
 
@@ -307,9 +305,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void DestroyLater(Object obj, float t)
+        internal static void DestroyLater(Object obj)
         {
-            later.Add(new KeyValuePair<Object, double>(obj, time + t));
+            later.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -331,15 +329,11 @@ namespace UnityEngine
                     objects.Remove(g);
                 }
             }
-            else if (comp != null && !(comp is Transform))
+            else if (!(comp is Transform))
             {
                 Quiet(comp);
                 Kill(comp);
                 comp.gameObject.components.Remove(comp);
-            }
-            else if (comp == null)
-            {
-                obj.destroyed = true;
             }
         }
 
@@ -384,18 +378,11 @@ namespace UnityEngine
         }
 
         // Instantiate: new objects of each component type, serialized fields copied, references into the copy remapped.
-        internal static T Copy<T>(T original, bool place, Vector3 position, Quaternion rotation, bool wake = true) where T : Object
+        internal static T Copy<T>(T original, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             Transform src = RootOf(original);
-            if (src == null)
-            {
-                Object o = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, o, map, 0);
-                o.name = original.name + "(Clone)";
-                return (T)o;
-            }
             hold++;
             GameObject root;
             try
@@ -411,7 +398,7 @@ namespace UnityEngine
                 }
             }
             finally { hold--; }
-            if (wake) Wake(root);
+            Wake(root);
             return (T)map[original];
         }
 

@@ -38,27 +38,15 @@ namespace UnityEngine
             return Engine.Copy(original, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            T copy = Engine.Copy(original, false, Vector3.zero, Quaternion.identity, false);
-            Transform t = Engine.RootOf(copy);
-            if (t != null)
-            {
-                t.SetParent(parent, worldPositionStays);
-                Engine.Wake(t.gameObject);
-            }
-            return copy;
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Copy(original, true, position, rotation);
         }
 
-        // Removed at the end of the frame (after t seconds when given).
-        public static void Destroy(Object obj, float t = 0)
+        // Removed at the end of the frame.
+        public static void Destroy(Object obj)
         {
-            if (Alive(obj)) Engine.DestroyLater(obj, t);
+            if (Alive(obj)) Engine.DestroyLater(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -102,15 +90,12 @@ namespace UnityEngine
             trans.Attach(this);
             this.components.Add(trans);
             Engine.objects.Add(this);
-            foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         public Transform transform { get { return trans; } }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
-        public GameObject gameObject { get { return this; } }
 
         // In a loaded scene: not a prefab, not destroyed.
         internal bool Live { get { return !destroyed && !trans.root.gameObject.prefab; } }
@@ -127,8 +112,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1 })
-                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
@@ -156,9 +140,9 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
 
@@ -206,11 +190,11 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
+        public string tag { get { return owner.tag; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -236,14 +220,12 @@ namespace UnityEngine
     {
         public static void print(object message) { Debug.Log(message); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            IEnumerator e = Engine.Send(this, methodName, value) as IEnumerator;
-            return e == null ? null : Engine.StartRoutine(this, e, methodName);
+            IEnumerator e = Engine.Send(this, methodName, null) as IEnumerator;
+            return e == null ? null : Engine.StartRoutine(this, e);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -278,7 +260,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string method;
         internal bool done;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
@@ -292,13 +273,11 @@ namespace UnityEngine
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             progress = 1;
             isDone = true;
-            if (completed != null) completed(this);
         }
     }
 }

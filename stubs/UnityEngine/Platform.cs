@@ -64,7 +64,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float time { get { return (float)Engine.time; } }
         public static float deltaTime { get { return Host.FrameTime * timeScale; } }
-        public static float realtimeSinceStartup { get { return (float)Engine.time; } }
     }
 
     public enum KeyCode
@@ -161,12 +160,6 @@ namespace UnityEngine
             return v is float ? (float)v : v is int ? (int)v : defaultValue;
         }
 
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             Dictionary<string, object> all = Prefs;
@@ -200,27 +193,18 @@ namespace UnityEngine
         }
     }
 
-    // Art and sound the project does not hold: blank placeholders named after the path's last segment.
+    // Sounds the project does not hold: blank clips named after the path's last segment.
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-        public static Object Load(string path, Type type)
+        public static T Load<T>(string path) where T : Object
         {
-            string key = type.FullName + ":" + path;
+            string key = typeof(T).FullName + ":" + path;
             Object o;
-            if (cache.TryGetValue(key, out o)) return o;
-            string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(Sprite)) o = new Sprite(name, 1, 1);
-            else if (type == typeof(AudioClip)) o = new AudioClip(name);
-            else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = ScriptableObject.CreateInstance(type);
-            if (o != null) o.name = name;
-            cache[key] = o;
-            return o;
+            if (!cache.TryGetValue(key, out o))
+                cache[key] = o = typeof(T) == typeof(AudioClip) ? new AudioClip(path.Substring(path.LastIndexOf('/') + 1)) : null;
+            return o as T;
         }
     }
 
@@ -236,16 +220,14 @@ namespace UnityEngine
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -21,14 +21,12 @@ namespace UnityEngine
     {
         public Material() { name = "Default-Material"; }
         public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public Color color { get; set; } = Color.white;
     }
 
     public class Renderer : Component
     {
         [NonSerialized] Material mat;
 
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
 
         public Material material
@@ -93,7 +91,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 
     // Orthographic only.
@@ -177,14 +174,11 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
-        public bool isPlaying { get { return playing != null; } }
 
         public void AddClip(AnimationClip c, string newName) { clips[newName] = c; }
         public AnimationClip GetClip(string name) { AnimationClip c; return clips.TryGetValue(name, out c) ? c : null; }
 
-        public bool Play() { return clip != null && Start(clip); }
         public bool Play(string name) { AnimationClip c = GetClip(name); return c != null && Start(c); }
-        public void Stop() { playing = null; }
 
         bool Start(AnimationClip c)
         {

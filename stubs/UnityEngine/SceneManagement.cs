@@ -13,11 +13,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-
-        public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
-        public override bool Equals(object o) { return o is Scene && ((Scene)o).handle == handle; }
-        public override int GetHashCode() { return handle; }
     }
 
     public static class SceneManager
@@ -50,14 +45,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Load(NameOf(sceneBuildIndex) ?? "#" + sceneBuildIndex, mode); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Load(sceneName, mode); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(NameOf(sceneBuildIndex) ?? "#" + sceneBuildIndex, mode); }
+        public static void LoadScene(int sceneBuildIndex) { Load(NameOf(sceneBuildIndex) ?? "#" + sceneBuildIndex, LoadSceneMode.Single); }
 
         // Progress 0.3, 0.6, 0.9 over the next frames, then the load (once allowSceneActivation) and isDone.
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)

@@ -85,18 +85,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { euler.z += eulers.z; }
-
-        public Transform Find(string name)
-        {
-            Transform t = this;
-            foreach (string part in name.Split('/'))
-            {
-                t = t.children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
     }
 
     // A UI transform: anchoredPosition is the local xy.

@@ -44,7 +44,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color { get; set; } = Color.white;
     }
 
     public class Image : Graphic

@@ -55,10 +55,10 @@ namespace OBTAVEL.Audio
             return clip != null ? clip : LocalizationManager.GetSound(name);
         }
 
-        internal static AudioSource Begin(AudioRequest request)
+        internal static void Begin(AudioRequest request)
         {
             if (request.clip == null)
-                return null;
+                return;
             Stream stream = Take(request.group);
             AudioSource source = stream.source;
             if (source.isPlaying)
@@ -70,7 +70,6 @@ namespace OBTAVEL.Audio
             source.ignoreListenerPause = request.ignore_pause;
             Apply(stream);
             source.Play();
-            return source;
         }
 
         /// <summary>

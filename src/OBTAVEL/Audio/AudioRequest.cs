@@ -43,11 +43,11 @@ namespace OBTAVEL.Audio
         }
 
         /// <summary>
-        /// Plays it; returns the source playing it, or null when there is no clip.
+        /// Plays it; nothing plays when there is no clip.
         /// </summary>
-        public AudioSource Start()
+        public void Start()
         {
-            return AudioControllerBase.Begin(this);
+            AudioControllerBase.Begin(this);
         }
     }
 }

@@ -107,7 +107,7 @@ namespace OBTAVEL.IAP
                 PlayerPrefs.Save();
             }
             if (prop == Products.SKU_ADMOB)
-                ManagerGoogle.SetAdsEnabled(false);
+                ManagerGoogle.DisableAds();
             if (OnPurchaseSucceded != null)
                 OnPurchaseSucceded(prop);
         }

@@ -60,8 +60,7 @@ namespace OBTAVEL.ADS.Core
         public override bool CanBeShown(string current_scene)
         {
             HashSet<string> list = ScenesList();
-            return ManagerGoogle.IsAdmobEnabled() && !list.Contains(current_scene)
-                && !list.Contains(SceneLoaderBase.loading_scene);
+            return !list.Contains(current_scene) && !list.Contains(SceneLoaderBase.loading_scene);
         }
 
         public override OfferReply OnShow(string current_scene)

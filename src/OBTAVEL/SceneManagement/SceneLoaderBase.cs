@@ -234,7 +234,6 @@ namespace OBTAVEL.SceneManagement
             open_offer = null;
             target_scene = null;
             running = null;
-            ServiceFade.Hook();
 
             foreach (Type type in typeof(SceneLoaderBase).Assembly.GetTypes())
             {

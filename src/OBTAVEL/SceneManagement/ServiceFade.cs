@@ -25,7 +25,9 @@ namespace OBTAVEL
         {
             receivers.RemoveAll(r => r.GetType() == receiver.GetType());
             receivers.Add(receiver);
-            Hook();
+            // Follows the engine's scene changes once, however many receivers.
+            SceneManager.activeSceneChanged -= OnSceneChanged;
+            SceneManager.activeSceneChanged += OnSceneChanged;
         }
 
         public static T FindReceiver<T>() where T : class
@@ -36,15 +38,6 @@ namespace OBTAVEL
                     return (T)receiver;
             }
             return null;
-        }
-
-        /// <summary>
-        /// Follows the engine's scene changes (once, however often called).
-        /// </summary>
-        internal static void Hook()
-        {
-            SceneManager.activeSceneChanged -= OnSceneChanged;
-            SceneManager.activeSceneChanged += OnSceneChanged;
         }
 
         private static void OnSceneChanged(UnityEngine.SceneManagement.Scene from, UnityEngine.SceneManagement.Scene to)
