@@ -75,10 +75,10 @@ public class EnCircleController : MonoBehaviour {
     void ActivatePoint(EnCirclePoint point)
     {
         // First tap picks the start, the second must be a neighbour and sets the direction, later
-        // taps must follow that sequence.
-        AudioController.Play("EncirclePointComplete").Pitch(pitch += 0.05f).Start();
+        // taps must follow that sequence; only a connected point plays its sound.
         if (!isStartPointSelected)
         {
+            AudioController.Play("EncirclePointComplete").Pitch(pitch += 0.05f).Start();
             SetNeighbourPoints(point);
             isStartPointSelected = true;
             lastPoint = point;
@@ -92,6 +92,7 @@ public class EnCircleController : MonoBehaviour {
         {
             if (neighbourPoints.Contains(point))
             {
+                AudioController.Play("EncirclePointComplete").Pitch(pitch += 0.05f).Start();
                 // Neighbour index 0 is the previous point (Left) and 1 the next (Right), matching
                 // the Directions order.
                 direction = (Directions)neighbourPoints.IndexOf(point);
@@ -115,7 +116,7 @@ public class EnCircleController : MonoBehaviour {
             // (the 1st after the chosen neighbour) is expected.
             if (point.Equals(allPoints[completeIndex - 2]))
             {
-
+                AudioController.Play("EncirclePointComplete").Pitch(pitch += 0.05f).Start();
                 lastPoint.SetTarget(point.transform.position);
                 lastPoint = point;
 
@@ -140,9 +141,8 @@ public class EnCircleController : MonoBehaviour {
         picture.transform.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutSine).OnComplete(() => {
             if (FinishEncircle != null)
             {
-                // Fires 3 s after the picture finishes scaling in; a subscriber must exist when
-                // the scale ends.
-                DOVirtual.DelayedCall(3, () => { FinishEncircle(); });
+                // Fires 3 s after the picture finishes scaling in, if a subscriber is still there.
+                DOVirtual.DelayedCall(3, () => { if (FinishEncircle != null) FinishEncircle(); });
             }
         });
     }

@@ -22,6 +22,10 @@ public class PuzzleItemController : MonoBehaviour
     /// parent is below this value.
     /// </summary>
     float minDeviation = 0.7f; // looks like accuracy
+    /// <summary>
+    /// Set when a touch took the collider away; only then does touch up give it back.
+    /// </summary>
+    bool isHeld;
 
     public void Start()
     {
@@ -59,6 +63,7 @@ public class PuzzleItemController : MonoBehaviour
     {
         if (!isPlaced)
             thisCollider.enabled = false;
+        isHeld = false;
     }
 
     private void OnResume()
@@ -78,19 +83,22 @@ public class PuzzleItemController : MonoBehaviour
             isCaptured = true;
             thisSpriteRenderer.sortingOrder = 6;
         }
+        isHeld |= thisCollider.enabled;
         thisCollider.enabled = false;
     }
 
     /// <summary>
-    /// Re-enables the collider on every unplaced piece; only the piece that was dragged tweens back
-    /// to its slot.
+    /// Re-enables the collider on every unplaced piece that the touch held; only the piece that was
+    /// dragged tweens back to its slot.
     /// </summary>
     private void OnTouchUp(Gesture gesture) {
         isCaptured = false;
 
         if (!isPlaced)
         {
-            thisCollider.enabled = true;
+            if (isHeld)
+                thisCollider.enabled = true;
+            isHeld = false;
             lastZ -= 0.001f;
             transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, lastZ);
             thisSpriteRenderer.sortingOrder = 2;

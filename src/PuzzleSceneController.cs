@@ -18,8 +18,6 @@ public class PuzzleSceneController : MonoBehaviour {
 
     private void OnEnable()
     {
-        // Subscribes in OnEnable, but only OnDestroy is a Unity message here; Unity never calls a
-        // method named OnDisaable.
         CompletePuzzle.CompletePuzzleAnimationEvent += new CompletePuzzle.CompleteCallBack(CheckForWin);
     }
 
@@ -28,7 +26,7 @@ public class PuzzleSceneController : MonoBehaviour {
         CompletePuzzle.CompletePuzzleAnimationEvent -= new CompletePuzzle.CompleteCallBack(CheckForWin);
     }
 
-    private void OnDisaable() {
+    private void OnDisable() {
         CompletePuzzle.CompletePuzzleAnimationEvent -= new CompletePuzzle.CompleteCallBack(CheckForWin);
     }
 

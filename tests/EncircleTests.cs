@@ -81,6 +81,8 @@ namespace Game.Tests
             Assert.Equal(0, Wins());
             TapAll(5);
             Assert.Equal(1, Wins());
+            // Only the six connected taps sound, not the two off the way.
+            Assert.Equal(6, Host.Log.Count(line => line.StartsWith("[sound] play EncirclePointComplete")));
 
             Commands.Wait(5);
             TapAll(5, 4, 3, 2, 1, 5);

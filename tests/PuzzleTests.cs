@@ -100,6 +100,7 @@ namespace Game.Tests
             puzzle.pause();
             DragHome(piece);
             Assert.False(piece.isPlaced);
+            Assert.False(piece.thisCollider.enabled);
             puzzle.resume();
             DragHome(piece);
             Assert.True(piece.isPlaced);
