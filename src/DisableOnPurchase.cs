@@ -4,9 +4,9 @@ public class DisableOnPurchase : MonoBehaviour {
 
 	void OnEnable ()
     {
-        // Sets the state at once, then follows later changes while enabled.
-        EnableObj(ManagerGoogle.IsAdmobEnabled());
+        // Follows changes while enabled, then sets the state at once; a deactivation unsubscribes.
         ManagerGoogle.OnAdsEnabled += EnableObj;
+        EnableObj(ManagerGoogle.IsAdmobEnabled());
     }
 
     void OnDisable()

@@ -116,12 +116,14 @@ public class FlightController : MonoBehaviour {
     }
     private void OnDisable () {
         PlanetBG.StarsApear -= OnStarsAppear;
+        FlightObstacle.OnObstacleReachScreenBottom -= RefreshObstacle;
     RocketController.OnObsticalsReady -= AddNewObstacle;
         RocketController.OnObsticalsReady -= InitTutorial;
             obstaclesSprites.Add(targetPlanetSprite);
     }
     private void OnDestroy () {
         PlanetBG.StarsApear -= OnStarsAppear;
+        FlightObstacle.OnObstacleReachScreenBottom -= RefreshObstacle;
                 RocketController.OnObsticalsReady -= InitTutorial;
     RocketController.OnObsticalsReady -= AddNewObstacle;
     }

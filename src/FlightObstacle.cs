@@ -45,13 +45,12 @@ public class FlightObstacle : MonoBehaviour {
             // children.
             spriteRenderers[i].sprite = FlightController.Instance.obstaclesSprites[i];
 
-            foreach (Transform go in saperateObstacleList) {
-                // The collider is replaced so the new PolygonCollider2D takes its outline from the
-                // newly assigned sprite.
-                Destroy (go.gameObject.GetComponent<PolygonCollider2D> ());
-                go.localScale = Vector3.one * Random.Range (0.3f, 0.4f);
-                go.gameObject.AddComponent<PolygonCollider2D> ();
-            }
+            Transform go = saperateObstacleList[i];
+            // The collider is replaced so the new PolygonCollider2D takes its outline from the
+            // newly assigned sprite.
+            Destroy (go.gameObject.GetComponent<PolygonCollider2D> ());
+            go.localScale = Vector3.one * Random.Range (0.3f, 0.4f);
+            go.gameObject.AddComponent<PolygonCollider2D> ();
         }
         coin.Activate();
         coin.transform.position=coinsList[Random.Range (0, coinsList.Count)].transform.position;

@@ -58,9 +58,12 @@ public class PlanetBG : MonoBehaviour
             backGrounds.Add(child);
         }
 
-        // Subscribes to a static event with no matching unsubscribe here, so the handler can fire
-        // again after re-enable or destruction.
         RocketController.OnLiftOff += AnimateBG;
+    }
+
+    private void OnDisable()
+    {
+        RocketController.OnLiftOff -= AnimateBG;
     }
 
     /// <summary>

@@ -113,7 +113,8 @@ public class PopUpTaskMenu : MonoBehaviour
         if (isElapsed)
         {
             // The vertex count is cleared only after the shrink ends, so the line stays visible
-            // during the 0.1 s animation.
+            // during the 0.1 s animation; a grow still running is killed so it can't outlast it.
+            thisRectTransform.DOKill();
             thisRectTransform.DOScale(Vector2.zero, .1f).SetEase(Ease.InSine).OnComplete(() =>
             {
                 line.SetVertexCount(0);
@@ -138,6 +139,7 @@ public class PopUpTaskMenu : MonoBehaviour
         // Resets to hidden at once, so the pop sound plays on both the reset and the show.
         HideMenu(false);
         line.SetVertexCount(2);
+        SetLineRenderer();
 
         thisRectTransform.DOScale(Vector3.one, .2f).SetEase(Ease.InOutSine);
         isShown = true;

@@ -72,8 +72,13 @@ namespace Game.Tests
             for (int i = 0; i < 200 && SceneManager.GetActiveScene().name == "Flight"; i++)
             {
                 foreach (FlightObstacle ob in flight.activeObstacleList.Concat(flight.allObstacleList))
+                {
                     foreach (SpriteRenderer r in ob.GetComponentsInChildren<SpriteRenderer>(true))
                         Assert.NotSame(landing, r.sprite);
+                    // One collider a planet, also after the obstacle came round again.
+                    foreach (ObstaclePlanet p in ob.GetComponentsInChildren<ObstaclePlanet>(true))
+                        Assert.Single(p.gameObject.GetComponents<PolygonCollider2D>());
+                }
                 Assert.Equal(spawned / 30f, Object.FindObjectOfType<FlightGameScale>().gameScale.fillAmount, 3);
                 stars = Mathf.Max(stars, flight.starsBG.color.a);
                 Commands.Wait(0.5f);
@@ -138,6 +143,22 @@ namespace Game.Tests
             float angle = planet.eulerAngles.z;
             Commands.Wait(0.1f);
             Assert.NotEqual(angle, planet.eulerAngles.z);
+        }
+
+        /// <summary>
+        /// The scenery of a flight left before is gone: only this one's stars appear.
+        /// </summary>
+        [Fact]
+        public void AFlightAgainAnimatesOnlyItsOwnScenery()
+        {
+            Fly();
+            Fly();
+            int stars = 0;
+            PlanetBG.StarsCallBack count = () => stars++;
+            PlanetBG.StarsApear += count;
+            Commands.Wait(9);
+            PlanetBG.StarsApear -= count;
+            Assert.Equal(1, stars);
         }
 
         [Fact]

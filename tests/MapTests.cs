@@ -114,6 +114,7 @@ namespace Game.Tests
             Assert.Equal(Scenes.Tubes, BufferManager.GetVar<Scenes>(Vars.SceneToPlay));
             Assert.Same(Child(level, "image").GetComponent<SpriteRenderer>().sprite, BufferManager.GetVar<Sprite>(Vars.LandingPlanet));
             Assert.Equal(Scenes.Flight, menu.playButton.target);
+            Assert.Equal(new Vector3(level.transform.position.x, level.transform.position.y, -5), menu.line.GetPosition(1));
 
             // The same level again hides the menu.
             Commands.Tap("1");
