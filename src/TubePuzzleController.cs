@@ -159,7 +159,7 @@ public class TubePuzzleController : MonoBehaviour
         switch (profile.tubeType)
         {
             case LevelButton.TubeTypes.Electrics:
-                OBTAVEL.Audio.AudioControllerBase.PlayMusic("ElectricsBGMechanizm");
+                AudioController.PlaySound("ElectricsBGMechanizm", StreamGroup.FX,1f);
                 break;
             case LevelButton.TubeTypes.Petrol:
                 AudioController.PlaySound("ElectricsBGMechanizm", StreamGroup.FX,1f);
@@ -305,7 +305,7 @@ public class TubePuzzleController : MonoBehaviour
 
     void SetExitTube(Vector2 curPos, Tube.Positions targetOrient)
     {
-        GameObject thisTube = new GameObject();
+        GameObject thisTube = null;
         switch (profile.tubeType)
         {
             case LevelButton.TubeTypes.Electrics:

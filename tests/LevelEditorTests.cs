@@ -177,6 +177,21 @@ namespace Game.Tests
                 }
                 Assert.True(reached.Count == cells.Count, $"{h}x{w}: {reached.Count} of {cells.Count} tubes joined");
             }
+
+            // Below a tube with two tubes and a gap beside it, about two draws in three are tubes.
+            var upper = new PlumberFieldBuilder.Element();
+            upper.SetValue(1);
+            upper.IncrementNeighboursCount();
+            upper.IncrementNeighboursCount();
+            upper.IncrementGapsCount();
+            int filled = 0;
+            for (int k = 0; k < 300; k++)
+            {
+                var below = new PlumberFieldBuilder.Element();
+                below.SetRelativeRandomValue(upper);
+                filled += below.value;
+            }
+            Assert.InRange(filled, 150, 250);
         }
 
         [Fact]
