@@ -23,9 +23,8 @@ public static class GameSettings
     public static void StaticAwake()
     {
         AwakeStatic.Done(typeof(GameSettings));
-        // Defaults to 0 when "CurrentPlanet" was never saved, overriding the field initializer of
-        // 1.
-        current_planet = PlayerPrefs.GetInt("CurrentPlanet");
+        // Defaults to 1, as the field initializer, when "CurrentPlanet" was never saved.
+        current_planet = PlayerPrefs.GetInt("CurrentPlanet", 1);
         BufferManager.SetVar(Vars.CurPlanet, (LevelButton.PlanetType)GameSettings.current_planet);
     }
 

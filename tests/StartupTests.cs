@@ -22,6 +22,10 @@ namespace Game.Tests
             Assert.Equal(LevelButton.PlanetType.Hippo, BufferManager.GetVar<LevelButton.PlanetType>(Vars.CurPlanet));
             Assert.Equal((int)LevelButton.PlanetType.Hippo, BufferManager.GetVar<int>(Vars.CurPlanet));
             Assert.Single(Host.Log, "[scene] MainMenu");
+
+            // A first launch stands on the default planet 1.
+            TestGame.Start();
+            Assert.Equal(LevelButton.PlanetType.Mars, BufferManager.GetVar<LevelButton.PlanetType>(Vars.CurPlanet));
         }
     }
 }
