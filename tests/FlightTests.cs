@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 5: the flight from the map to the level's game, and the scenery on the way.
+    /// The flight from the map to the level's game, and the scenery on the way.
     /// </summary>
     public class FlightTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 7: the level editor's calls on a LevelButton, the random tube field and the level file.
+    /// The level editor's calls on a LevelButton, the random tube field and the level file.
     /// </summary>
     public class LevelEditorTests
     {

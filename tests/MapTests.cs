@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 5: the level map (levels from the level file, progress, flag, lines, position) and a
+    /// The level map (levels from the level file, progress, flag, lines, position) and a
     /// level click (the task pop-up, the chosen level, the play button, BlockAllLevels).
     /// </summary>
     public class MapTests

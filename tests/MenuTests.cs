@@ -11,7 +11,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 3: the framework's core and sound, played on the MainMenu scene.
+    /// The framework's core and sound, played on the MainMenu scene.
     /// </summary>
     public class MenuTests
     {

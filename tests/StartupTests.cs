@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 2: the start-up, through the game's own code as the example joins it.
+    /// The start-up, through the game's own code as the example joins it.
     /// </summary>
     public class StartupTests
     {

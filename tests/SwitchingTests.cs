@@ -17,7 +17,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 4: scene switching, offers, ads and purchases, played from the MainMenu scene.
+    /// Scene switching, offers, ads and purchases, played from the MainMenu scene.
     /// </summary>
     public class SwitchingTests
     {
