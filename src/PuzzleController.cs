@@ -55,12 +55,12 @@ public partial class PuzzleController : MonoBehaviour {
     {
         // Every PuzzleItemController raises this static event, so any controller enabled at that
         // moment counts the completion.
-        PuzzleItemController.PuzzleItemCompleteEvent += new PuzzleItemController.CallBackOnComplete(CompletePuzzleItem);
+        PuzzleItemController.PuzzleItemCompleteEvent += CompletePuzzleItem;
     }
 
     private void OnDisable()
     {
-        PuzzleItemController.PuzzleItemCompleteEvent -= new PuzzleItemController.CallBackOnComplete(CompletePuzzleItem);
+        PuzzleItemController.PuzzleItemCompleteEvent -= CompletePuzzleItem;
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public partial class PuzzleController : MonoBehaviour {
     /// </summary>
     private void OnDestroy()
     {
-        PuzzleItemController.PuzzleItemCompleteEvent -= new PuzzleItemController.CallBackOnComplete(CompletePuzzleItem);
+        PuzzleItemController.PuzzleItemCompleteEvent -= CompletePuzzleItem;
     }
 
     /// <summary>

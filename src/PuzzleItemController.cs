@@ -37,10 +37,10 @@ public class PuzzleItemController : MonoBehaviour
 
     private void OnEnable()
     {
-        EasyTouch.On_TouchStart += new EasyTouch.TouchStartHandler(OnItemTouchStart);
-        EasyTouch.On_TouchUp += new EasyTouch.TouchUpHandler(OnTouchUp);
-        PuzzleController.Pause += new PuzzleController.PauseCallBack(OnPause);
-        PuzzleController.Resume += new PuzzleController.ResumeCallBack(OnResume);
+        EasyTouch.On_TouchStart += OnItemTouchStart;
+        EasyTouch.On_TouchUp += OnTouchUp;
+        PuzzleController.Pause += OnPause;
+        PuzzleController.Resume += OnResume;
     }
 
     private void OnDisable()

@@ -18,16 +18,16 @@ public class PuzzleSceneController : MonoBehaviour {
 
     private void OnEnable()
     {
-        CompletePuzzle.CompletePuzzleAnimationEvent += new CompletePuzzle.CompleteCallBack(CheckForWin);
+        CompletePuzzle.CompletePuzzleAnimationEvent += CheckForWin;
     }
 
     private void OnDestroy()
     {
-        CompletePuzzle.CompletePuzzleAnimationEvent -= new CompletePuzzle.CompleteCallBack(CheckForWin);
+        CompletePuzzle.CompletePuzzleAnimationEvent -= CheckForWin;
     }
 
     private void OnDisable() {
-        CompletePuzzle.CompletePuzzleAnimationEvent -= new CompletePuzzle.CompleteCallBack(CheckForWin);
+        CompletePuzzle.CompletePuzzleAnimationEvent -= CheckForWin;
     }
 
     /// <summary>

@@ -93,8 +93,8 @@ public class RocketController : MonoBehaviour
         fire.transform.DOScale(Vector2.one, 1);
         rocket.transform.DOMoveY(lowerPos.position.y, goDownSpeed).OnComplete(() =>
         {
-            EasyTouch.On_TouchStart += new EasyTouch.TouchStartHandler(On_TouchStart);
-            EasyTouch.On_TouchUp += new EasyTouch.TouchUpHandler(OnTouchUp);
+            EasyTouch.On_TouchStart += On_TouchStart;
+            EasyTouch.On_TouchUp += OnTouchUp;
             isAllowedControlAllowed = true;
             cameraAnimator.SetTrigger("StopShaking");
             if (OnObsticalsReady != null)
@@ -123,30 +123,30 @@ public class RocketController : MonoBehaviour
             // Records the level number as the current planet before switching to the scene from
             // the SceneToPlay buffer.
             PlayerPrefs.SetInt("CurPlanet", BufferManager.GetVar<LevelButton>(Vars.LevelProfile).levelNumber);
-            SceneLoader.SwitchToScene(BufferManager.GetVar<OBTAVEL.Scenes>(Vars.SceneToPlay), default(TransitionMethod), -1f, UnityEngine.SceneManagement.LoadSceneMode.Single);
+            SceneLoader.SwitchToScene(BufferManager.GetVar<OBTAVEL.Scenes>(Vars.SceneToPlay));
         });
     }
     
     private void OnEnable()
     {
-        PlanetBG.GoDown += new PlanetBG.CallBack(GoDownToScreenBottom);
-        FlightController.StartLanding += new FlightController.CallBack(Landing);
+        PlanetBG.GoDown += GoDownToScreenBottom;
+        FlightController.StartLanding += Landing;
     }
 
     private void OnDisable()
     {
         EasyTouch.On_TouchStart -= On_TouchStart;
         EasyTouch.On_TouchUp -= OnTouchUp;
-        PlanetBG.GoDown -= new PlanetBG.CallBack(GoDownToScreenBottom);
-        FlightController.StartLanding -= new FlightController.CallBack(Landing);
+        PlanetBG.GoDown -= GoDownToScreenBottom;
+        FlightController.StartLanding -= Landing;
     }
 
     private void OnDestroy()
     {
         EasyTouch.On_TouchStart -= On_TouchStart;
         EasyTouch.On_TouchUp -= OnTouchUp;
-        PlanetBG.GoDown -= new PlanetBG.CallBack(GoDownToScreenBottom);
-        FlightController.StartLanding -= new FlightController.CallBack(Landing);
+        PlanetBG.GoDown -= GoDownToScreenBottom;
+        FlightController.StartLanding -= Landing;
     }
         
     public void On_TouchStart(Gesture gesture)
