@@ -182,8 +182,7 @@ public class EnCircleController : MonoBehaviour {
         if (completeIndex > 0 && isTouchActive && isConnecting)
         {
             line.SetVertexCount(2);
-            Vector2 position = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector2 pos = new Vector2(position.x, position.y);
+            Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             line.SetPosition(0, lastPoint.transform.position);
             line.SetPosition(1, pos);
         }

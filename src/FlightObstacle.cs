@@ -29,7 +29,7 @@ public class FlightObstacle : MonoBehaviour {
             }
 
         }
-        coin=(Instantiate (FlightController.Instance.coinPrefab) as GameObject).GetComponent<Coin>();
+        coin=Instantiate (FlightController.Instance.coinPrefab).GetComponent<Coin>();
         coin.Activate();
         coin.transform.parent=transform;
         // The prefab needs at least one child tagged coin, otherwise indexing the empty list

@@ -414,7 +414,7 @@ public class LevelButton : MonoBehaviour
     public void RandomizeField()
     {
         // The builder's constructor does the work, and the result is not kept.
-        var field = new PlumberFieldBuilder(height, width, this);
+        new PlumberFieldBuilder(height, width, this);
     }
 
     /// <summary>

@@ -299,7 +299,7 @@ public class PlumberFieldBuilder
         {
             for (int j = 0; j < profile.width; j++)
             {
-                profile._slots[(i * LevelButton.maxSize) + j].active = (field[i, j].value == 1) ? true : false;
+                profile._slots[(i * LevelButton.maxSize) + j].active = field[i, j].value == 1;
                 profile._slots[(i * LevelButton.maxSize) + j].isFinish = field[i, j].isFinish;
                 profile._slots[(i * LevelButton.maxSize) + j].isStart = field[i, j].isStart;
                 if (field[i, j].isStart)

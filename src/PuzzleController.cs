@@ -148,7 +148,6 @@ public partial class PuzzleController : MonoBehaviour {
 
             // Copies i so each closure sees its own index rather than the final loop value.
             int num = i;
-            int j = (i) % showedPlaceholders.Count;
             it.transform.DOScale(new Vector3(1.5f, 1.5f, 1), 0.5f).SetDelay(0.3f).OnStart(() => {
                 // Random.Range with ints excludes the upper bound, so the tilt is 0 to 29 degrees
                 // in either direction.

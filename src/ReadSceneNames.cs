@@ -8,9 +8,7 @@ public static class ReadSceneNames
 	/// </summary>
 	public static List<string> ReadNames()
 	{
-
-		List<string> temp = new List<string>();
-		return temp;
+		return new List<string>();
 	}
 	
 }

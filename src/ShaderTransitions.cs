@@ -24,10 +24,10 @@ public static class ShaderTransitions
     {
         // Cases compare against the enum members themselves, so reordering the enum keeps each
         // effect mapped correctly.
-        switch ((int)effect)
+        switch (effect)
         {
             // fadedDelay is fixed at 0.2 and is not derived from transition_duration.
-            case ((int)SceneToSceneEffects.Fade) :
+            case SceneToSceneEffects.Fade:
                 FadeTransition fadeTransition = new FadeTransition()
                 {
                     nextScene = target,
@@ -38,7 +38,7 @@ public static class ShaderTransitions
                 break;
             // Unity's integer Random.Range excludes its upper bound, so divisions is 3 to 19 and
             // can differ between calls.
-            case ((int)SceneToSceneEffects.VerticalSlices):
+            case SceneToSceneEffects.VerticalSlices:
                 VerticalSlicesTransition verticalSlicesTransition = new VerticalSlicesTransition()
                 {
                     nextScene = target,
@@ -48,7 +48,7 @@ public static class ShaderTransitions
                 break;
 
             // Divisions is 2 to 9 because the upper bound of 10 is exclusive.
-            case ((int)SceneToSceneEffects.TriangleSlices):
+            case SceneToSceneEffects.TriangleSlices:
                 TriangleSlicesTransition triangleTransition = new TriangleSlicesTransition()
                 {
                     nextScene = target,
@@ -57,7 +57,7 @@ public static class ShaderTransitions
                 TransitionKit.instance.transitionWithDelegate(triangleTransition);
                 break;
 
-            case ((int)SceneToSceneEffects.Blur):
+            case SceneToSceneEffects.Blur:
                 BlurTransition blurTransition = new BlurTransition()
                 {
                     nextScene = target,
@@ -69,7 +69,7 @@ public static class ShaderTransitions
 
             // Same class as LittleSquares; only the grid size, smoothness and square colour tell
             // the two effects apart.
-            case ((int)SceneToSceneEffects.BigSquares):
+            case SceneToSceneEffects.BigSquares:
                 SquaresTransition bigSquaresTransition = new SquaresTransition()
                 {
                     nextScene = target,
@@ -80,7 +80,7 @@ public static class ShaderTransitions
                 TransitionKit.instance.transitionWithDelegate(bigSquaresTransition);
                 break;
 
-            case ((int)SceneToSceneEffects.LittleSquares):
+            case SceneToSceneEffects.LittleSquares:
                 SquaresTransition littleSquaresTransition = new SquaresTransition()
                 {
                     nextScene = target,
@@ -92,7 +92,7 @@ public static class ShaderTransitions
                 TransitionKit.instance.transitionWithDelegate(littleSquaresTransition);
                 break;
 
-            case ((int)SceneToSceneEffects.Ripples):
+            case SceneToSceneEffects.Ripples:
                 RippleTransition rippleTransition = new RippleTransition()
                 {
                     nextScene = target,
@@ -103,7 +103,7 @@ public static class ShaderTransitions
                 TransitionKit.instance.transitionWithDelegate(rippleTransition);
                 break;
 
-            case ((int) SceneToSceneEffects.FishEye):
+            case SceneToSceneEffects.FishEye:
                 FishEyeTransition fishEyeTransition = new FishEyeTransition()
                 {
                     nextScene = target,
@@ -116,7 +116,7 @@ public static class ShaderTransitions
                     break;
             // Same effect as FishEye, with a larger size, a 10x stronger zoom and far less colour
             // separation.
-            case ((int) SceneToSceneEffects.FishEyeAlt):
+            case SceneToSceneEffects.FishEyeAlt:
                 FishEyeTransition fishEyeTransitionAlt = new FishEyeTransition()
                 {
                     nextScene = target,
@@ -128,7 +128,7 @@ public static class ShaderTransitions
                 TransitionKit.instance.transitionWithDelegate(fishEyeTransitionAlt);
                     break;
 
-                    case ((int) SceneToSceneEffects.Dooraway):
+                    case SceneToSceneEffects.Dooraway:
                             DoorwayTransition dooraway = new DoorwayTransition()
                             {
                                 nextScene = target,
@@ -142,7 +142,7 @@ public static class ShaderTransitions
 
                     // Depth is not set here, so it keeps the class default rather than the 3 used
                     // by Dooraway.
-                    case ((int) SceneToSceneEffects.DoorwayReversed):
+                    case SceneToSceneEffects.DoorwayReversed:
                             DoorwayTransition doorwayReversed = new DoorwayTransition()
                             {
                                 nextScene = target,
@@ -153,7 +153,7 @@ public static class ShaderTransitions
                             TransitionKit.instance.transitionWithDelegate(doorwayReversed);
                     break;
                     
-                    case ((int) SceneToSceneEffects.Wind):
+                    case SceneToSceneEffects.Wind:
                             WindTransition wind = new WindTransition()
                             {
                                 nextScene = target,
@@ -165,7 +165,7 @@ public static class ShaderTransitions
 
                     // windVerticalSegments is set only in this curved variant; plain Wind leaves
                     // it at its default.
-                    case ((int) SceneToSceneEffects.WindCurved):
+                    case SceneToSceneEffects.WindCurved:
                             WindTransition windCurved = new WindTransition()
                             {
                                 useCurvedWind = true,
