@@ -47,8 +47,8 @@ public class FlightController : MonoBehaviour {
         // Each spawned obstacle adds this share to the progress bar: 1/30, so the bar is full
         // after 30 spawns.
         gameScalePart = 1f / maxObstacleCount;
-        // The finger tutorial is skipped once the CompleteLevel pref reaches 5.
-        isTutorialShown = PlayerPrefs.GetInt("CompleteLevel") >= 5;
+        // The finger tutorial is skipped once the CompleteLevel pref reaches maxTutorialLevel (5).
+        isTutorialShown = PlayerPrefs.GetInt("CompleteLevel") >= CustomUtils.maxTutorialLevel;
     }
 
     private void InitTutorial()

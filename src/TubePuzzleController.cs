@@ -75,8 +75,8 @@ public class TubePuzzleController : MonoBehaviour
         PlayAmbient();
         fingerTapTutorial.SetActive(false);
         // Recomputed on every Start: the hint shows until the stored CompleteLevel value reaches
-        // 5.
-        isTutorialShown = (PlayerPrefs.GetInt("CompleteLevel") >= 5);
+        // maxTutorialLevel (5).
+        isTutorialShown = (PlayerPrefs.GetInt("CompleteLevel") >= CustomUtils.maxTutorialLevel);
 
         InitTutorial();
     }
