@@ -13,8 +13,8 @@ public class PlanetBG : MonoBehaviour
 
     public delegate void StarsCallBack();
 
-    private const Ease puzzleShowEase = Ease.OutQuad;
-    private const Ease puzzleRisingGroupEase = Ease.InOutExpo;
+    private const Ease sceneryShiftEase = Ease.OutQuad;
+    private const Ease risingGroupEase = Ease.InOutExpo;
     public static event StarsCallBack StarsApear;
 
     public static event CallBack GoDown;
@@ -103,14 +103,14 @@ public class PlanetBG : MonoBehaviour
         for (var i = 0; i < backGrounds.Count; i++)
         {
             var el = backGrounds[i];
-            el.transform.DOLocalMoveY(BGFinalPoint.position.y, bgShiftStartTime).SetEase(puzzleShowEase)
+            el.transform.DOLocalMoveY(BGFinalPoint.position.y, bgShiftStartTime).SetEase(sceneryShiftEase)
                 .SetDelay(bgDelay);
             bgDelay += shiftStep;
         }
 
         // The group tweens to its own current Y, so it does not move; the tween only serves as a
         // takeOffTime timer before GoDown is raised.
-        BGGroup.transform.DOMoveY(BGGroup.transform.position.y, takeOffTime).SetEase(puzzleRisingGroupEase)
+        BGGroup.transform.DOMoveY(BGGroup.transform.position.y, takeOffTime).SetEase(risingGroupEase)
             .OnComplete(() =>
             {
                 if (GoDown != null)

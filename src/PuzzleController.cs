@@ -147,7 +147,7 @@ public partial class PuzzleController : MonoBehaviour {
             }
 
             // Copies i so each closure sees its own index rather than the final loop value.
-            int num = i;
+            int index = i;
             it.transform.DOScale(new Vector3(1.5f, 1.5f, 1), 0.5f).SetDelay(0.3f).OnStart(() => {
                 // Random.Range with ints excludes the upper bound, so the tilt is 0 to 29 degrees
                 // in either direction.
@@ -163,7 +163,7 @@ public partial class PuzzleController : MonoBehaviour {
                     // scale until they are shown.
                     it.transform.DOScale(new Vector3(1.5f, 1.5f, 1), 0.5f).OnComplete(() =>
                     {
-                        if (num < showedPlaceholders.Count)
+                        if (index < showedPlaceholders.Count)
                         {
                             it.GetComponent<Collider2D>().enabled = true;
                         }

@@ -31,7 +31,7 @@ public class RocketController : MonoBehaviour
     /// Stays false until the rocket has dropped to lowerPos after lift-off; touches are ignored
     /// before then.
     /// </summary>
-    private bool isAllowedControlAllowed;
+    private bool isControlAllowed;
     private bool isCollided;
     private Animator cameraAnimator;
 
@@ -52,7 +52,7 @@ public class RocketController : MonoBehaviour
         Instance = this;
 
         cameraAnimator = Camera.main.GetComponent<Animator>();
-        isAllowedControlAllowed = false;
+        isControlAllowed = false;
         // The lift-off starts one second after the scene loads.
         DOVirtual.DelayedCall(1, LiftOff);
     }
@@ -95,7 +95,7 @@ public class RocketController : MonoBehaviour
         {
             EasyTouch.On_TouchStart += On_TouchStart;
             EasyTouch.On_TouchUp += OnTouchUp;
-            isAllowedControlAllowed = true;
+            isControlAllowed = true;
             cameraAnimator.SetTrigger("StopShaking");
             if (OnObsticalsReady != null)
             {
@@ -157,7 +157,7 @@ public class RocketController : MonoBehaviour
     public void OnTouchUp(Gesture gesture)
     {
         isControlling = false;
-        if (isAllowedControlAllowed)
+        if (isControlAllowed)
             rocket.DORotate(Vector3.zero, tiltSpeed).SetEase(Ease.OutSine);
     }
 
@@ -250,9 +250,9 @@ public class RocketController : MonoBehaviour
 
     private void FaceToLandingPlanet() //face to landing planet
     {
-        var rh = Mathf.Atan2(FlightController.Instance.landingPlanet.transform.position.y - transform.position.y, FlightController.Instance.landingPlanet.transform.position.x - transform.position.x) * Mathf.Rad2Deg;
+        var angle = Mathf.Atan2(FlightController.Instance.landingPlanet.transform.position.y - transform.position.y, FlightController.Instance.landingPlanet.transform.position.x - transform.position.x) * Mathf.Rad2Deg;
         // Subtracting 90 turns the rocket's up axis, not its right axis, to the planet.
-        transform.DORotate(new Vector3(0f, 0f, rh - 90), 5, RotateMode.Fast);
+        transform.DORotate(new Vector3(0f, 0f, angle - 90), 5, RotateMode.Fast);
     }
 
     private void OnCollisionExit2D(Collision2D col)
@@ -264,7 +264,7 @@ public class RocketController : MonoBehaviour
     }
     private void Update()
     {
-        if (isAllowedControlAllowed && isControlling)
+        if (isControlAllowed && isControlling)
         {
             Translate();
             Tilt();

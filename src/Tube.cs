@@ -121,9 +121,9 @@ public class Tube : MonoBehaviour {
     void SetRandomPosition(bool elapsed = true)
     {
         float time = elapsed ? elapseTimme : 0;
-        int num = UnityEngine.Random.Range(0, positionsList.Count);
-        transform.DORotate(Vector3.forward * PositionRotation[positionsList[num]], time);
-        curPosition = (Positions) num;
+        int index = UnityEngine.Random.Range(0, positionsList.Count);
+        transform.DORotate(Vector3.forward * PositionRotation[positionsList[index]], time);
+        curPosition = (Positions) index;
         prevPosPlaced = ChekForPlaced();
         if (OnRotate != null)
             OnRotate(ChekForPlaced() ? 1 : 0); //показывают правильность расположения трубки
